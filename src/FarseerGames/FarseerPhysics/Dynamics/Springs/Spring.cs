@@ -1,0 +1,5 @@
+using FarseerGames.FarseerPhysics.Interfaces;
+
+namespace FarseerGames.FarseerPhysics.Dynamics.Springs
+{
+}
