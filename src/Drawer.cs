@@ -45,8 +45,8 @@ internal class Drawer
 
     /// <summary>
     /// Assumes the batch is already between Begin and End, since End is called first. The restart
-    /// uses a parameterless Begin, so any sort or blend settings from the caller's original Begin
-    /// are lost after a viewport switch.
+    /// uses deferred sorting and straight-alpha blending, so any other settings from the caller's
+    /// original Begin are lost after a viewport switch.
     /// </summary>
     public static void StartSpriteBatch(WorldWindow window)
     {
@@ -55,7 +55,7 @@ internal class Drawer
             _spriteBatch.End();
             ForceSetViewport(window);
             _previousViewport = window.GetViewport();
-            _spriteBatch.Begin();
+            _spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
         }
     }
 
@@ -139,7 +139,7 @@ internal class Drawer
                             Microsoft.Xna.Framework.Graphics.Texture2D       texture2D,
                             Vector2            position,
                             Nullable<Microsoft.Xna.Framework.Rectangle>          sourceRectangle,
-                            Microsoft.Xna.Framework.Graphics.Color           color,
+                            Microsoft.Xna.Framework.Color           color,
                             float              rotation,
                             Vector2            origin,
                             Vector2            scale,
@@ -159,7 +159,7 @@ internal class Drawer
                             Microsoft.Xna.Framework.Graphics.Texture2D       texture2D,
                             Vector2            position,
                             Nullable<Microsoft.Xna.Framework.Rectangle>          sourceRectangle,
-                            Microsoft.Xna.Framework.Graphics.Color           color,
+                            Microsoft.Xna.Framework.Color           color,
                             float              rotation,
                             Vector2            origin,
                             float              scale,
@@ -174,7 +174,7 @@ internal class Drawer
                             Microsoft.Xna.Framework.Graphics.Texture2D       texture2D, 
                             Microsoft.Xna.Framework.Rectangle      destinationRectangle,
                             Nullable<Microsoft.Xna.Framework.Rectangle> sourceRectangle,
-                            Microsoft.Xna.Framework.Graphics.Color   color,
+                            Microsoft.Xna.Framework.Color   color,
                             float              rotation,
                             Vector2            origin,
                             SpriteEffects      effects,
@@ -207,7 +207,7 @@ internal class Drawer
     /// multiply. It then draws four edges clockwise (top, right, bottom, left) without further
     /// scaling.
     /// </summary>
-    public static void DrawRectangle(Microsoft.Xna.Framework.Rectangle rect, int thickness, Microsoft.Xna.Framework.Graphics.Color color, float layerDepth)
+    public static void DrawRectangle(Microsoft.Xna.Framework.Rectangle rect, int thickness, Microsoft.Xna.Framework.Color color, float layerDepth)
     {
         StartSpriteBatch(WorldWindow.GetFullScreenWindow());
         Microsoft.Xna.Framework.Rectangle newRect = new Microsoft.Xna.Framework.Rectangle((int)(rect.X / (GetRatio(WorldWindow.GetFullScreenWindow()))),
@@ -230,7 +230,7 @@ internal class Drawer
     /// <summary>
     /// Points go straight to the brush, unscaled by the ratio, always in the full-screen viewport.
     /// </summary>
-    public static void DrawLine(Microsoft.Xna.Framework.Graphics.Color color, ref Microsoft.Xna.Framework.Vector2 vector1, ref Microsoft.Xna.Framework.Vector2 vector2, int thickness, float layerDepth)
+    public static void DrawLine(Microsoft.Xna.Framework.Color color, ref Microsoft.Xna.Framework.Vector2 vector1, ref Microsoft.Xna.Framework.Vector2 vector2, int thickness, float layerDepth)
     {
         StartSpriteBatch(WorldWindow.GetFullScreenWindow());
         _line.Color = color;
@@ -238,7 +238,7 @@ internal class Drawer
         _line.Draw(_spriteBatch, ref vector1, ref vector2, layerDepth);
     }
 
-    public static void DrawLine(Microsoft.Xna.Framework.Graphics.Color color, Microsoft.Xna.Framework.Vector2 vector1, Microsoft.Xna.Framework.Vector2 vector2, int thickness, float layerDepth)
+    public static void DrawLine(Microsoft.Xna.Framework.Color color, Microsoft.Xna.Framework.Vector2 vector1, Microsoft.Xna.Framework.Vector2 vector2, int thickness, float layerDepth)
     {
         StartSpriteBatch(WorldWindow.GetFullScreenWindow());
         _line.Color = color;
@@ -253,7 +253,7 @@ internal class Drawer
     public static void DrawString(WorldWindow   worldWindow,
                                   String        text,
                                   Vector2       position, 
-                                  Microsoft.Xna.Framework.Graphics.Color       color, 
+                                  Microsoft.Xna.Framework.Color       color, 
                                   float         rotation, 
                                   Vector2       origin, 
                                   Vector2       scale, 
@@ -289,7 +289,7 @@ internal class Drawer
     public static void DrawControllerSymbol(WorldWindow   worldWindow,
                                   String        text,
                                   Vector2       position,  
-                                  Microsoft.Xna.Framework.Graphics.Color       color, 
+                                  Microsoft.Xna.Framework.Color       color, 
                                   float         rotation, 
                                   Vector2       origin, 
                                   Vector2       scale, 

@@ -535,9 +535,9 @@ public class Environment:Microsoft.Xna.Framework.Game
 	  {
 		base.GraphicsDevice.Clear(Color.White);
 	   
-		// Begin with no arguments draws sprites in call order, so the black bands drawn last cover
+		// Deferred Begin draws sprites in call order, so the black bands drawn last cover
 		// the background, games and smoothing.
-		spriteBatch.Begin();
+		spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 		  
 		background.Draw();  
 		  

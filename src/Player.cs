@@ -446,7 +446,7 @@ public class Player
             return color;
         }
 
-        return new Color((byte)(_color.R + (255 - _color.R) * _white), (byte)(_color.G + (255 - _color.G) * _white), (byte)(_color.B + (255 - _color.B) * _white), 255);
+        return new Color((byte)(_color.R + (255 - _color.R) * _white), (byte)(_color.G + (255 - _color.G) * _white), (byte)(_color.B + (255 - _color.B) * _white), (byte)255);
     }
 
     //colorIndex to set color

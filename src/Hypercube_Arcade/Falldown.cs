@@ -5,7 +5,7 @@ using FarseerGames.FarseerPhysics.Dynamics;
 using FarseerGames.FarseerPhysics;
 
 using WindowsGame4;
-using Color = Microsoft.Xna.Framework.Graphics.Color;
+using Color = Microsoft.Xna.Framework.Color;
 using Keys = Microsoft.Xna.Framework.Input.Keys;
 using SpriteEffects = Microsoft.Xna.Framework.Graphics.SpriteEffects;
 using Microsoft.Xna.Framework;
