@@ -7,9 +7,7 @@
  */
 using System;
 using System.Collections.Generic;
-using HypercubeArcade.Framework;
 using Microsoft.Xna.Framework;
-using HypercubeArcade.Framework.DataStructures;
 
 // This class computes an action for a "BotPlayer" to take an action in the game "Annex".
 class AnnexAI {

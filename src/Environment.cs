@@ -222,7 +222,7 @@ public class Environment:Microsoft.Xna.Framework.Game
 		return spriteBatch;	
 	}
 	
-	public static PlayerContainer GetPlayers(bool demo) {
+	public static PlayerContainer GetPlayers(bool demo = false) {
 		
 		if(demo)
 			return demoPlayers;

@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using WindowsGame4;
 
 using FarseerGames.FarseerPhysics;
 using FarseerGames.FarseerPhysics.Dynamics;
 
-using Hypercube_Core;
 
 using Color = Microsoft.Xna.Framework.Color;
 using Keys = Microsoft.Xna.Framework.Input.Keys;
@@ -16,8 +14,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Graphics;
 
-namespace Hypercube_Arcade
-{
     class Annex : GameWorld
     {
         private BallContainer _balls;
@@ -351,4 +347,3 @@ namespace Hypercube_Arcade
             base.Draw();
         }
     }
-}

@@ -4,7 +4,6 @@ using System.Linq;
 using FarseerGames.FarseerPhysics.Dynamics;
 using FarseerGames.FarseerPhysics;
 
-using WindowsGame4;
 using Color = Microsoft.Xna.Framework.Color;
 using Keys = Microsoft.Xna.Framework.Input.Keys;
 using SpriteEffects = Microsoft.Xna.Framework.Graphics.SpriteEffects;
@@ -12,10 +11,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Graphics;
 
-using Hypercube_Core;
 
-namespace Hypercube_Arcade
-{
     public class PlayerStruct
     {
         private int _index;
@@ -592,4 +588,3 @@ namespace Hypercube_Arcade
             base.Draw();
         }
     }
-}

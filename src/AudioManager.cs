@@ -1,9 +1,10 @@
 /*
- * Loads every song and sound effect through the content manager in the constructor and plays them
+ * Loads songs by key through LoadSong and every sound effect through loadAllSounds, and plays them
  * on request. Sounds sit in two lists indexed by enum value: _sounds by SoundType and
  * _specialSounds by SpecialSoundType. Each list's Add order must therefore match its enum's member
- * order. Only one song plays at a time, tracked in _currentSong, and music and sound volumes are
- * scaled by the game options.
+ * order. Only one song plays at a time, tracked in _currentSong and looped by the MediaPlayer; a
+ * fade started by FadeSong is carried out by Update and cancelled by setting MusicVolume. Music
+ * and sound volumes run from 0 to 1.
  */
 using System;
 using System.Collections.Generic;
@@ -13,20 +14,26 @@ using Microsoft.Xna.Framework.Audio;
 using System.IO;
 using Microsoft.Xna.Framework.Content;
 
-class Audio
+class AudioManager
 {
     #region fields
     /// <summary>
     /// The looping song now playing, or null after Stop; SongPlay stops it before switching.
     /// </summary>
-    private SoundEffectInstance _currentSong;
+    private Song _currentSong;
 
     /*
-     * Songs.
+     * Songs by key; LoadSong fills it, partly on the loader thread, so it is locked.
      */
-    private SoundEffectInstance _mainMenuSong;
+    private Dictionary<String, Song> _songs = new Dictionary<String, Song>();
 
-    private SoundEffectInstance _gravitationSong;
+    private float _musicVolume;
+
+    private float _fadeFrom;
+    private float _fadeTo;
+    private TimeSpan _fadeDuration;
+    private TimeSpan _fadeElapsed;
+    private bool _fading;
 
     private List<SoundEffect> _sounds;
 
@@ -35,11 +42,40 @@ class Audio
     #endregion
     #region methods
 
-    public Audio()
+    public AudioManager(Game game)
     {
-        _mainMenuSong = LoadSoundEffect("mainMenuSong");
-        _gravitationSong = LoadSoundEffect("gravitationSong");
+    }
 
+    /// <summary>
+    /// Setting the volume cancels a running fade.
+    /// </summary>
+    public float MusicVolume
+    {
+        get { return _musicVolume; }
+        set { _fading = false; _musicVolume = value; MediaPlayer.Volume = value; }
+    }
+
+    public float SoundVolume { get; set; }
+
+    /// <summary>
+    /// The music volume to restore after a pause or a game start has faded it.
+    /// </summary>
+    public float PauseMusicVolumeBackup { get; set; }
+
+    public void LoadSong(String key, String asset)
+    {
+        Song song = Environment.GetContent().Load<Song>(asset);
+        lock (_songs)
+        {
+            _songs[key] = song;
+        }
+    }
+
+    /// <summary>
+    /// Needs the content manager, so it runs from LoadContent rather than the constructor.
+    /// </summary>
+    public void loadAllSounds(AudioManager audioManager)
+    {
         // Added in SoundType order, so spawn is the eleventh entry, index 10, matching
         // SoundType.Spawn.
         _sounds = new List<SoundEffect>();
@@ -91,8 +127,25 @@ class Audio
         
     }
 
-    public void Update()
+    public void FadeSong(float target, TimeSpan duration)
     {
+        _fadeFrom = _musicVolume;
+        _fadeTo = target;
+        _fadeDuration = duration;
+        _fadeElapsed = TimeSpan.Zero;
+        _fading = true;
+    }
+
+    public void Update(GameTime gameTime)
+    {
+        if (_fading)
+        {
+            _fadeElapsed += gameTime.ElapsedGameTime;
+            float amount = _fadeDuration.Ticks > 0 ? MathHelper.Clamp((float)_fadeElapsed.Ticks / _fadeDuration.Ticks, 0f, 1f) : 1f;
+            _musicVolume = MathHelper.Lerp(_fadeFrom, _fadeTo, amount);
+            MediaPlayer.Volume = _musicVolume;
+            _fading = amount < 1f;
+        }
     }
 
     /// <summary>
@@ -140,42 +193,39 @@ class Audio
     }
 
     /// <summary>
-    /// Recognizes only "gravitation" and "general". Any other name still stops the current song and
-    /// then returns without starting one. The new song loops at the music option scaled by 0.3.
+    /// Recognizes the keys given to LoadSong. Any other name, or a song still loading, still stops
+    /// the current song and then returns without starting one. The new song loops at MusicVolume.
     /// </summary>
     public void SongPlay(String song)
     {
-        if (_currentSong != null)
+        Stop();
+        Song newSong;
+        lock (_songs)
         {
-            _currentSong.Stop();
-        }
-        SoundEffectInstance newSong;
-        if(song.Equals("gravitation"))
-        {
-            newSong = _gravitationSong;
-        }
-        else if(song.Equals("general"))
-        {
-            newSong = _mainMenuSong;
-        } 
-        else
-        {
+            if (!_songs.TryGetValue(song, out newSong))
+            {
                 return;
+            }
         }
         
         _currentSong = newSong;
-        _currentSong.IsLooped = true;
-        _currentSong.Volume = Environment.GetOptions().GetMusicVolume() * 0.3f;
-        _currentSong.Play();
+        MediaPlayer.IsRepeating = true;
+        MediaPlayer.Volume = _musicVolume;
+        MediaPlayer.Play(_currentSong);
+    }
+
+    public void PlaySound(SoundType type)
+    {
+        PlaySound(type, 1f);
     }
 
     /// <summary>
-    /// Makes a new instance on each call and passes it to SoundPlayer at sound option × 0.75 ×
-    /// volume; an option of 1.0 with the spawn call's 0.25 gives 0.1875.
+    /// Plays the sound once at SoundVolume × 0.75 × volume; a SoundVolume of 1.0 with the spawn
+    /// call's 0.25 gives 0.1875.
     /// </summary>
     public void PlaySound(SoundType type, float volume)
     {
-        new SoundPlayer(_sounds[(int) type].CreateInstance(), Environment.GetOptions().GetSoundVolume() * 0.75f * volume);
+        _sounds[(int) type].Play(SoundVolume * 0.75f * volume, 0f, 0f);
     }
 
     /// <summary>
@@ -184,27 +234,15 @@ class Audio
     /// </summary>
     public void PlaySound(SpecialSoundType type, float volume)
     {
-        new SoundPlayer(_specialSounds[(int)type].CreateInstance(), Environment.GetOptions().GetSoundVolume() * volume);
+        _specialSounds[(int)type].Play(SoundVolume * volume, 0f, 0f);
     }
 
     public void Stop()
     {
         if (_currentSong != null)
         {
-            _currentSong.Stop();
+            MediaPlayer.Stop();
             _currentSong = null;
-        }
-    }
-
-    /// <summary>
-    /// Maps a level from 0 to volumeLevels-1 onto 0 to 0.3, so the top level matches SongPlay's
-    /// cap. The float cast avoids integer division, and nothing happens when no song is current.
-    /// </summary>
-    public void MusicVolume(int volume)
-    {
-        if (_currentSong != null)
-        {
-            _currentSong.Volume = (float)volume / (Options.volumeLevels-1) * 0.3f;
         }
     }
 
@@ -213,7 +251,7 @@ class Audio
     /// </summary>
     private SoundEffect LoadSoundEffect(String fileName)
     {
-        return(SoundEffect)(Environment.GetContentManager().Load<SoundEffect>(Path.Combine("Cube_Arcade_Sounds", fileName)));
+        return(SoundEffect)(Environment.GetContent().Load<SoundEffect>(Path.Combine("Cube_Arcade_Sounds", fileName)));
         
     }
     #endregion
