@@ -15,6 +15,7 @@ static class Program
         {
             using (Environment environment = new Environment())
             {
+                environment.Components.Add(new VirtualGamePads(environment));
                 environment.Run();
             }
         }
