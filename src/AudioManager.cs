@@ -14,7 +14,7 @@ using Microsoft.Xna.Framework.Audio;
 using System.IO;
 using Microsoft.Xna.Framework.Content;
 
-class AudioManager
+public class AudioManager
 {
     #region fields
     /// <summary>
