@@ -114,19 +114,21 @@ namespace Microsoft.Xna.Framework.GamerServices
         }
     }
 
-    /// <summary>What a local profile, which has no online account, may do: none of the online services.</summary>
+    /// <summary>What a local profile may do: no online sessions (it has no online account); it may open the
+    /// marketplace and the message composer, which sell and send nothing here.</summary>
     public class GamerPrivileges
     {
         public bool AllowOnlineSessions { get { return false; } }
 
-        public bool AllowPurchaseContent { get { return false; } }
+        public bool AllowPurchaseContent { get { return true; } }
 
-        public GamerPrivilegeSetting AllowCommunication { get { return GamerPrivilegeSetting.Blocked; } }
+        public GamerPrivilegeSetting AllowCommunication { get { return GamerPrivilegeSetting.Everyone; } }
     }
 
     public enum GamerPrivilegeSetting
     {
-        Blocked
+        Blocked,
+        Everyone
     }
 
     /// <summary>The status line a profile shows to others; kept here, shown nowhere.</summary>
