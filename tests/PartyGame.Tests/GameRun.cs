@@ -5,7 +5,8 @@
 using System;
 using System.Collections;
 using System.Runtime.ExceptionServices;
-using System.Runtime.InteropServices;
+using System.Collections.Generic;
+using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -30,12 +31,13 @@ internal static class GameRun
     /// <summary>Until the condition holds (checked once a frame).</summary>
     public static Func<bool> Until(Func<bool> condition) { return condition; }
 
-    /// <summary>Holds a key for a few frames, as a person pressing it, through SDL's event queue.</summary>
+    /// <summary>Holds a key for a few frames, as a person pressing it, in MonoGame's keyboard state.</summary>
     public static IEnumerable Tap(Keys key)
     {
-        PushKey(0x300, key);
+        List<Keys> held = (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        held.Add(key);
         for (int i = 0; i < 4; i++) yield return null;
-        PushKey(0x301, key);
+        held.Remove(key);
         for (int i = 0; i < 20; i++) yield return null;
     }
 
@@ -50,38 +52,14 @@ internal static class GameRun
         yield return null;
     }
 
-    private static void PushKey(uint type, Keys key)
-    {
-        byte[] sdlEvent = new byte[56];
-        BitConverter.GetBytes(type).CopyTo(sdlEvent, 0);
-        sdlEvent[12] = (byte)(type == 0x300 ? 1 : 0);
-        BitConverter.GetBytes(SdlKeycode(key)).CopyTo(sdlEvent, 20);
-        Assert.Equal(1, SDL_PushEvent(sdlEvent));
-    }
-
-    private static int SdlKeycode(Keys key)
-    {
-        switch (key)
-        {
-            case Keys.Enter: return 13;
-            case Keys.Up: return 0x40000052;
-            case Keys.Down: return 0x40000051;
-            case Keys.Left: return 0x40000050;
-            case Keys.Right: return 0x4000004F;
-            default: return char.ToLowerInvariant((char)key);
-        }
-    }
-
-    [DllImport("libSDL2-2.0.so.0")]
-    private static extern int SDL_PushEvent(byte[] sdlEvent);
-
     private class Script : GameComponent
     {
         private readonly IEnumerator _steps;
         private readonly Action<Exception> _fail;
         private readonly DateTime _deadline;
-        private readonly System.Collections.Generic.Stack<IEnumerator> _nested = new System.Collections.Generic.Stack<IEnumerator>();
+        private readonly Stack<IEnumerator> _nested = new Stack<IEnumerator>();
         private Func<bool> _waitFor;
+        private int _step;
 
         public Script(Game game, IEnumerator steps, double timeoutSeconds, Action<Exception> fail) : base(game)
         {
@@ -95,7 +73,7 @@ internal static class GameRun
             try
             {
                 if (DateTime.Now > _deadline)
-                    throw new TimeoutException("the script did not finish in time");
+                    throw new TimeoutException("the script did not get past its step " + _step + " in time");
                 if (_waitFor != null && !_waitFor())
                     return;
                 _waitFor = null;
@@ -106,6 +84,7 @@ internal static class GameRun
                     _nested.Pop();
                     current = _nested.Count > 0 ? _nested.Peek() : _steps;
                 }
+                if (current == _steps) _step++;
                 object step = current.Current;
                 if (step is Func<bool>) _waitFor = (Func<bool>)step;
                 else if (step is TimeSpan) { DateTime until = DateTime.Now + (TimeSpan)step; _waitFor = () => DateTime.Now >= until; }
