@@ -1,12 +1,17 @@
-// Runs the real Environment as Program.Main does (with the keyboard pads) and steps a test's script
-// once a frame from a component of the game, so the script acts between two of the game's Updates.
-// The script yields null to wait one frame, a Func<bool> to wait until it holds, or a TimeSpan to
-// wait that long; a script that ends closes the game. Failures and time-outs surface from Play.
+// Runs the real Environment as Program.Main does (with the keyboard pads), once for the whole test
+// run on a thread of its own (MonoGame's OpenGL platform cannot start a second game in one process),
+// and steps each test's script once a frame from a component of the game, so a script acts between
+// two of the game's Updates. A script yields null to wait one frame, a Func<bool> to wait until it
+// holds, a TimeSpan to wait that long, or an IEnumerable to run those steps first. Failures and
+// time-outs surface from Play. Each script starts from the title screen with no players.
 using System;
 using System.Collections;
-using System.Runtime.ExceptionServices;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -15,18 +20,42 @@ using Xunit;
 
 internal static class GameRun
 {
+    private static readonly BlockingCollection<Script> Scripts = new BlockingCollection<Script>();
+    private static Thread _gameThread;
+
     public static void Play(Func<IEnumerable> script, double timeoutSeconds = 120)
     {
-        Exception failure = null;
-        using (Environment environment = new Environment())
+        if (_gameThread == null)
         {
-            environment.Components.Add(new VirtualGamePads(environment));
-            environment.Components.Add(new Script(environment, script().GetEnumerator(), timeoutSeconds, e => failure = e));
-            environment.Run();
+            _gameThread = new Thread(() =>
+            {
+                using (Environment environment = new Environment())
+                {
+                    environment.Components.Add(new VirtualGamePads(environment));
+                    environment.Components.Add(new Runner(environment));
+                    environment.Run();
+                }
+            });
+            _gameThread.IsBackground = true;
+            _gameThread.Start();
         }
-        if (failure != null)
-            ExceptionDispatchInfo.Capture(failure).Throw();
+        Script run = new Script(Steps(script), timeoutSeconds);
+        Scripts.Add(run);
+        Assert.True(run.Done.Wait(TimeSpan.FromSeconds(timeoutSeconds + 60)), "the game stopped running");
+        if (run.Failure != null)
+            ExceptionDispatchInfo.Capture(run.Failure).Throw();
     }
+
+    private static IEnumerable Steps(Func<IEnumerable> script)
+    {
+        yield return Until(() => Environment.demoLabyrnith != null && Gamer().Count > 0);
+        foreach (Player player in Environment.GetPlayers().GetPlayers().ToList())
+            Environment.GetPlayers().RemovePlayer(player);
+        yield return Until(() => Environment.GetGames().GetGames().Count == 1 && Environment.GetGames().GetMostRecentGameTitle() == GameTitle.TitleScreen);
+        yield return script();
+    }
+
+    private static IList Gamer() { return Microsoft.Xna.Framework.GamerServices.Gamer.SignedInGamers; }
 
     /// <summary>Until the condition holds (checked once a frame).</summary>
     public static Func<bool> Until(Func<bool> condition) { return condition; }
@@ -52,49 +81,65 @@ internal static class GameRun
         yield return null;
     }
 
-    private class Script : GameComponent
+    private class Script
     {
-        private readonly IEnumerator _steps;
-        private readonly Action<Exception> _fail;
-        private readonly DateTime _deadline;
-        private readonly Stack<IEnumerator> _nested = new Stack<IEnumerator>();
-        private Func<bool> _waitFor;
-        private int _step;
+        public readonly Stack<IEnumerator> Steps = new Stack<IEnumerator>();
+        public readonly ManualResetEventSlim Done = new ManualResetEventSlim();
+        public readonly DateTime Deadline;
+        public Func<bool> WaitFor;
+        public Exception Failure;
+        public int Step;
 
-        public Script(Game game, IEnumerator steps, double timeoutSeconds, Action<Exception> fail) : base(game)
+        public Script(IEnumerable steps, double timeoutSeconds)
         {
-            _steps = steps;
-            _fail = fail;
-            _deadline = DateTime.Now.AddSeconds(timeoutSeconds);
+            Steps.Push(steps.GetEnumerator());
+            Deadline = DateTime.Now.AddSeconds(timeoutSeconds);
         }
+    }
+
+    private class Runner : GameComponent
+    {
+        private Script _script;
+
+        public Runner(Game game) : base(game) { }
 
         public override void Update(GameTime gameTime)
         {
+            if (_script == null && !Scripts.TryTake(out _script))
+                return;
             try
             {
-                if (DateTime.Now > _deadline)
-                    throw new TimeoutException("the script did not get past its step " + _step + " in time");
-                if (_waitFor != null && !_waitFor())
+                if (DateTime.Now > _script.Deadline)
+                    throw new TimeoutException("the script did not get past its step " + _script.Step + " in time");
+                if (_script.WaitFor != null && !_script.WaitFor())
                     return;
-                _waitFor = null;
-                IEnumerator current = _nested.Count > 0 ? _nested.Peek() : _steps;
-                while (!current.MoveNext())
+                _script.WaitFor = null;
+                while (!_script.Steps.Peek().MoveNext())
                 {
-                    if (_nested.Count == 0) { Game.Exit(); return; }
-                    _nested.Pop();
-                    current = _nested.Count > 0 ? _nested.Peek() : _steps;
+                    _script.Steps.Pop();
+                    if (_script.Steps.Count == 0)
+                    {
+                        Finish();
+                        return;
+                    }
                 }
-                if (current == _steps) _step++;
-                object step = current.Current;
-                if (step is Func<bool>) _waitFor = (Func<bool>)step;
-                else if (step is TimeSpan) { DateTime until = DateTime.Now + (TimeSpan)step; _waitFor = () => DateTime.Now >= until; }
-                else if (step is IEnumerable) _nested.Push(((IEnumerable)step).GetEnumerator());
+                _script.Step++;
+                object step = _script.Steps.Peek().Current;
+                if (step is Func<bool>) _script.WaitFor = (Func<bool>)step;
+                else if (step is TimeSpan) { DateTime until = DateTime.Now + (TimeSpan)step; _script.WaitFor = () => DateTime.Now >= until; }
+                else if (step is IEnumerable) _script.Steps.Push(((IEnumerable)step).GetEnumerator());
             }
             catch (Exception e)
             {
-                _fail(e);
-                Game.Exit();
+                _script.Failure = e;
+                Finish();
             }
+        }
+
+        private void Finish()
+        {
+            _script.Done.Set();
+            _script = null;
         }
     }
 }

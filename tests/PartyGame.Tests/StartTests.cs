@@ -13,14 +13,11 @@ public class StartTests
 
         IEnumerable Script()
         {
-            yield return GameRun.Until(() => Environment.GetGames().GetMostRecentGameTitle() == GameTitle.TitleScreen);
-            yield return GameRun.Until(() => Gamer.SignedInGamers.Count > 0);
             yield return GameRun.Tap(Keys.Z);
             yield return GameRun.Until(() => Environment.GetPlayers().GetPlayers().Any(p => !p.IsBot));
             Player one = Environment.GetPlayers().GetPlayers().Single(p => !p.IsBot);
             Assert.Equal(Microsoft.Xna.Framework.PlayerIndex.One, one.GetController().playerIndex);
             Assert.Equal(Gamer.SignedInGamers[0].Gamertag, one.GetGamer().Gamertag);
-            yield return GameRun.Until(() => Environment.demoLabyrnith != null);
             Assert.Equal(4, Environment.demoPlayers.GetPlayers().Count);
         }
     }
