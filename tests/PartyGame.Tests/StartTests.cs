@@ -2,6 +2,7 @@ using System.Collections;
 using System.Linq;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Media;
 using Xunit;
 
 public class StartTests
@@ -19,6 +20,7 @@ public class StartTests
             Assert.Equal(Microsoft.Xna.Framework.PlayerIndex.One, one.GetController().playerIndex);
             Assert.Equal(Gamer.SignedInGamers[0].Gamertag, one.GetGamer().Gamertag);
             Assert.Equal(4, Environment.demoPlayers.GetPlayers().Count);
+            Assert.Equal(MediaState.Playing, MediaPlayer.State);
         }
     }
 }
