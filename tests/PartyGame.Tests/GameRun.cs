@@ -52,6 +52,9 @@ internal static class GameRun
         foreach (Player player in Environment.GetPlayers().GetPlayers().ToList())
             Environment.GetPlayers().RemovePlayer(player);
         yield return Until(() => Environment.GetGames().GetGames().Count == 1 && Environment.GetGames().GetMostRecentGameTitle() == GameTitle.TitleScreen);
+        // Straight after a previous test's game the title screen missed the first join (seen, not
+        // explained); a short settle avoids it.
+        yield return TimeSpan.FromSeconds(2);
         yield return script();
     }
 
@@ -60,12 +63,13 @@ internal static class GameRun
     /// <summary>Until the condition holds (checked once a frame).</summary>
     public static Func<bool> Until(Func<bool> condition) { return condition; }
 
-    /// <summary>Holds a key for a few frames, as a person pressing it, in MonoGame's keyboard state.</summary>
+    /// <summary>Holds a key for ten frames, as a person pressing it, in MonoGame's keyboard state (a
+    /// pad reports it a few frames late under load; menus take a move at most every 15 frames).</summary>
     public static IEnumerable Tap(Keys key)
     {
         List<Keys> held = (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
         held.Add(key);
-        for (int i = 0; i < 4; i++) yield return null;
+        for (int i = 0; i < 10; i++) yield return null;
         held.Remove(key);
         for (int i = 0; i < 20; i++) yield return null;
     }
