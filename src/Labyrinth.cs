@@ -279,7 +279,7 @@ public class Labyrinth : GameWorld
 
         Environment.GetPlayers(IsDemo()).SetBotWorlds(this);
 
-        if (_balls != null)
+        if (_balls != null && IsDoneLoading)
             if (Environment.GetNetworkSession() == null || 
                 Environment.GetNetworkSession().IsHost ||
                 IsDemo())
@@ -304,9 +304,10 @@ public class Labyrinth : GameWorld
                 GetOffsets();
                 CheckForWin();
             }
-        OrganizePlayers();
+        if (IsDoneLoading)
+            OrganizePlayers();
 
-        AIManager.Update(_balls, random);
+        AIManager.Update(IsDoneLoading ? _balls : null, random);
 
         base.Update();
     }

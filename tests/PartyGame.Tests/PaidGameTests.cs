@@ -32,10 +32,12 @@ public class PaidGameTests
 
     private static string State()
     {
-        return "pad " + Microsoft.Xna.Framework.Input.GamePad.GetState(PlayerIndex.One).IsConnected + " " + Microsoft.Xna.Framework.Input.GamePad.GetState(PlayerIndex.One).Buttons.A + " " + Keyboard.GetState().IsKeyDown(Keys.Z) + "; screens " + string.Join(",", Environment.GetGames().GetGames().Select(g => g.gameTitle)) +
+        return _stage + "; pad " + Microsoft.Xna.Framework.Input.GamePad.GetState(PlayerIndex.One).IsConnected + " " + Microsoft.Xna.Framework.Input.GamePad.GetState(PlayerIndex.One).Buttons.A + " " + Keyboard.GetState().IsKeyDown(Keys.Z) + " " + string.Join(",", Microsoft.Xna.Framework.GamerServices.Gamer.SignedInGamers.Select(g => g.Gamertag)) + "; screens " + string.Join(",", Environment.GetGames().GetGames().Select(g => g.gameTitle)) +
             "; demo " + (Environment.GetCurrentDemo() == null ? "none" : Environment.GetCurrentDemo().gameTitle + " " + Environment.GetCurrentDemo().OptionsIndex) +
             "; players " + string.Join(",", Players().Select(p => (p.IsBot ? "bot" : "human") + (p.IsReady ? "+" : "-") + p.Score));
     }
+
+    private static string _stage = "";
 
     private static List<Player> Players() { return Environment.GetPlayers(false).GetPlayers(); }
 
@@ -45,8 +47,10 @@ public class PaidGameTests
     /// queues the game with its option and gets ready; ends when the game has started.</summary>
     private static IEnumerable StartFromLobby(GameTitle title, int option, int players)
     {
+        yield return TimeSpan.FromSeconds(2);
         while (!Players().Any(p => !p.IsBot))
             yield return Press(Keys.Z, Buttons.A);
+        _stage = "joined";
         yield return Press(Keys.Z, Buttons.A);
         yield return GameRun.Until(() => Top() == GameTitle.PartyScreen && Players().Count > 1);
         while (Players().Count < players)
@@ -74,36 +78,65 @@ public class PaidGameTests
     {
         List<Keys> held = (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
         held.Add(key);
+        _stage = "holding " + key + " at " + Environment.GetGames().GetGames().Last().gameTitle;
         yield return GameRun.Until(() => GamePad.GetState(PlayerIndex.One).IsButtonDown(button));
         for (int i = 0; i < 3; i++) yield return null;
         held.Remove(key);
+        _stage = "released " + key;
         yield return GameRun.Until(() => GamePad.GetState(PlayerIndex.One).IsButtonUp(button));
         for (int i = 0; i < 20; i++) yield return null;
     }
 
+    /// <summary>Leaves the game for the title screen with the screen shared again, as the party
+    /// screen leaves it, so the next test's player joins full screen.</summary>
     private static IEnumerable BackToTitle()
     {
+        Environment.GetPlayers(false).SharedScreen = true;
         Environment.GetGames().GoToTitleScreen();
         yield return null;
     }
 
+    /// <summary>Pad One's player against one android, one round to win: neutral balls come 2.5 s
+    /// apart, pad One steers into one and is eliminated, the android alone alive takes the round,
+    /// pad One respawns, and the android's one round wins the game.</summary>
     [Fact]
     public void GravitationWithBotsIsPlayedFromTheLobbyToGameOver()
     {
-        DateTime start = DateTime.Now;
-        PlayPaid(Script, 120);
+        PlayPaid(Script, 90);
 
         IEnumerable Script()
         {
-            yield return StartFromLobby(GameTitle.Gravitation, 0, 4);
+            yield return StartFromLobby(GameTitle.Gravitation, 0, 2);
             Gravitation game = (Gravitation)Environment.GetGames().GetMostRecentGame();
-            yield return GameRun.Until(() => game.GetBallContainer().GetBalls().Any(b => b.player == null));
+            Player one = Players().Single(p => !p.IsBot), bot = Players().Single(p => p.IsBot);
+            GravitationBall mine = game.GetBallContainer().GetBall(one);
+            Func<IEnumerable<GravitationBall>> neutral = () => game.GetBallContainer().GetBalls().Where(b => b.player == null);
+            yield return GameRun.Until(() => neutral().Count() == 1);
+            long first = GameClock.Now;
+            yield return GameRun.Until(() => neutral().Count() == 2);
+            Assert.InRange(GameClock.Now - first, 25000000, 30000000);
+            one.GetController().Puppet = true;
+            while (bot.Score == 0 && one.Score == 0)
+            {
+                Vector2 toward = neutral().OrderBy(b => Vector2.DistanceSquared(b.body.position, mine.body.position)).First().body.position - mine.body.position;
+                toward.Normalize();
+                one.GetController().Packet = ((uint)(128 + 127 * toward.X) << 8) | (uint)(128 + 127 * toward.Y);
+                yield return null;
+            }
+            one.GetController().Packet = Controls.Rest;
+            Assert.Equal(1, bot.Score);
+            Assert.True(mine.Alive);
+            Assert.Empty(neutral());
             yield return GameRun.Until(() => Top() == GameTitle.GameOverScreen);
-            Assert.Single(Players(), p => p.Score >= 1);
+            Assert.Equal(0, one.Score);
+            one.GetController().Puppet = false;
             yield return BackToTitle();
         }
     }
 
+    /// <summary>Pad One's player, who does not move, and three androids in a Small maze: the walls
+    /// load with the progress bar and fade in, no ball crosses a wall from one cell to the next,
+    /// the androids finish 4, 3, 2 in order, the last player gets 15 s, then the game is over.</summary>
     [Fact]
     public void LabyrinthWithBotsIsPlayedFromTheLobbyToGameOver()
     {
@@ -114,10 +147,39 @@ public class PaidGameTests
             yield return StartFromLobby(GameTitle.Labyrinth, 0, 4);
             Labyrinth game = (Labyrinth)Environment.GetGames().GetMostRecentGame();
             yield return GameRun.Until(() => game.IsDoneLoading);
-            Assert.Equal(14, game.GetMaze().GetWidth());
+            Assert.Equal(1f, LabyrinthProgressBar.GetPercentage());
+            LabyrinthMaze maze = game.GetMaze();
+            Assert.Equal(14, maze.GetWidth());
+            Assert.True(game.Transparency.Value < 1f);
+            yield return GameRun.Until(() => game.Transparency.Value == 1f);
+            Dictionary<Ball, LabyrinthTile> cells = new Dictionary<Ball, LabyrinthTile>();
+            while (game.CountDownTimer == long.MaxValue)
+            {
+                foreach (Ball ball in game.GetBallContainer().GetBalls())
+                {
+                    int x = (int)Math.Round(ball.body.position.X / 230), y = (int)Math.Round(ball.body.position.Y / 230);
+                    if (x < 0 || y < 0 || x >= maze.GetWidth() || y >= maze.GetHeight())
+                        continue;
+                    LabyrinthTile cell = maze.GetTiles()[y * maze.GetWidth() + x], was;
+                    if (cells.TryGetValue(ball, out was) && was != cell)
+                        Assert.True(Neighbours(was).Contains(cell) || Neighbours(was).Any(n => Neighbours(n).Contains(cell)), "a ball went through a wall");
+                    cells[ball] = cell;
+                }
+                yield return null;
+            }
+            Player one = Players().Single(p => !p.IsBot);
+            List<Player> bots = Players().Where(p => p.IsBot).OrderBy(p => game.Times[Players().IndexOf(p)]).ToList();
+            Assert.Equal(new[] { 4, 3, 2 }, bots.Select(p => p.Score));
+            Assert.Equal(0, one.Score);
+            Assert.Equal(game.Times[Players().IndexOf(bots[2])] + 150000000, game.CountDownTimer);
             yield return GameRun.Until(() => Top() == GameTitle.GameOverScreen);
-            Assert.Equal(new[] { 4, 3, 2 }, Players().Where(p => p.IsBot).Select(p => p.Score).OrderByDescending(s => s));
+            Assert.True(GameClock.Now > game.CountDownTimer);
             yield return BackToTitle();
         }
+    }
+
+    private static IEnumerable<LabyrinthTile> Neighbours(LabyrinthTile tile)
+    {
+        return new[] { tile.Up, tile.Down, tile.Left, tile.Right }.Where(n => n != null);
     }
 }
