@@ -32,7 +32,7 @@ public class PaidGameTests
 
     private static string State()
     {
-        return _stage + "; pad " + Microsoft.Xna.Framework.Input.GamePad.GetState(PlayerIndex.One).IsConnected + " " + Microsoft.Xna.Framework.Input.GamePad.GetState(PlayerIndex.One).Buttons.A + " " + Keyboard.GetState().IsKeyDown(Keys.Z) + " " + string.Join(",", Microsoft.Xna.Framework.GamerServices.Gamer.SignedInGamers.Select(g => g.Gamertag)) + "; screens " + string.Join(",", Environment.GetGames().GetGames().Select(g => g.gameTitle)) +
+        return _stage + "; screens " + string.Join(",", Environment.GetGames().GetGames().Select(g => g.gameTitle)) +
             "; demo " + (Environment.GetCurrentDemo() == null ? "none" : Environment.GetCurrentDemo().gameTitle + " " + Environment.GetCurrentDemo().OptionsIndex) +
             "; players " + string.Join(",", Players().Select(p => (p.IsBot ? "bot" : "human") + (p.IsReady ? "+" : "-") + p.Score));
     }
@@ -129,6 +129,36 @@ public class PaidGameTests
             Assert.Empty(neutral());
             yield return GameRun.Until(() => Top() == GameTitle.GameOverScreen);
             Assert.Equal(0, one.Score);
+            one.GetController().Puppet = false;
+            yield return BackToTitle();
+        }
+    }
+
+    /// <summary>A neutral ball set beside pad One's resting ball: one closer than the two radii
+    /// (45 + 45) eliminates it, one just beyond does not.</summary>
+    [Theory]
+    [InlineData(85f, false)]
+    [InlineData(95f, true)]
+    public void GravitationEliminatesAPlayerBallOnlyWhenANeutralBallTouchesIt(float distance, bool survives)
+    {
+        PlayPaid(Script, 60);
+
+        IEnumerable Script()
+        {
+            yield return StartFromLobby(GameTitle.Gravitation, 0, 2);
+            Gravitation game = (Gravitation)Environment.GetGames().GetMostRecentGame();
+            Player one = Players().Single(p => !p.IsBot);
+            one.GetController().Puppet = true;
+            one.GetController().Packet = Controls.Rest;
+            GravitationBall mine = game.GetBallContainer().GetBall(one);
+            yield return GameRun.Until(() => game.GetBallContainer().GetBalls().Any(b => b.player == null));
+            GravitationBall grey = game.GetBallContainer().GetBalls().First(b => b.player == null);
+            Vector2 inward = new Vector2(960, 600) - mine.body.position;
+            inward.Normalize();
+            grey.body.position = mine.body.position + distance * inward;
+            grey.body.LinearVelocity = mine.body.LinearVelocity;
+            yield return null;
+            Assert.Equal(survives, mine.Alive);
             one.GetController().Puppet = false;
             yield return BackToTitle();
         }
