@@ -51,7 +51,7 @@ internal static class GameRun
         yield return Until(() => Environment.demoLabyrnith != null && Gamer().Count > 0);
         foreach (Player player in Environment.GetPlayers().GetPlayers().ToList())
             Environment.GetPlayers().RemovePlayer(player);
-        yield return Until(() => Environment.GetGames().GetGames().Count == 1 && Environment.GetGames().GetMostRecentGameTitle() == GameTitle.TitleScreen);
+        yield return Until(() => Environment.GetGames().GetGames().Count == 1 && Environment.GetGames().GetGames()[0].gameTitle == GameTitle.TitleScreen);
         // Straight after a previous test's game the title screen missed the first join (seen, not
         // explained); a short settle avoids it.
         yield return TimeSpan.FromSeconds(2);

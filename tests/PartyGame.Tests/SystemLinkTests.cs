@@ -52,7 +52,7 @@ public class SystemLinkTests
             yield return GameRun.Until(() => Environment.GetPlayers().GetPlayers().Any(p => !p.IsBot));
             yield return TimeSpan.FromSeconds(1.5);
             yield return GameRun.Tap(Keys.Z);
-            yield return GameRun.Until(() => Environment.GetGames().GetMostRecentGameTitle() == GameTitle.PartyScreen
+            yield return GameRun.Until(() => Environment.GetGames().GetGames().Last().gameTitle == GameTitle.PartyScreen
                 && Environment.GetNetworkSession() != null && Environment.GetNetworkSession().IsHost);
             // The lobby's first bot comes after 1.8 seconds; the game needs two players.
             yield return GameRun.Until(() => Environment.GetPlayers().GetPlayers().Count == 2);
@@ -150,7 +150,7 @@ public class SystemLinkTests
                 yield return GameRun.Act(me, Controls.Select);
                 me.GetController().Puppet = false;
                 yield return GameRun.Until(() => Environment.GetNetworkSession() != null && !Environment.GetNetworkSession().IsHost
-                    && Environment.GetGames().GetMostRecentGameTitle() == GameTitle.PartyScreen
+                    && Environment.GetGames().GetGames().Last().gameTitle == GameTitle.PartyScreen
                     && Environment.GetPlayers().GetPlayers().Any(p => !p.IsBot && p.GetGamer().Gamertag == "Far"));
                 yield return TimeSpan.FromSeconds(1);
                 Assert.Contains(me, Environment.GetPlayers().GetPlayers());
