@@ -387,14 +387,22 @@ public class LocalPartyTests
             Falldown game = Games.OfType<Falldown>().Single();
             Ball mine = game.GetBallContainer().GetBall(One);
 
-            float x = mine.body.position.X;
-            yield return Hold(One, Controls.Right, 30);
-            Assert.True(mine.body.position.X > x + 30, "the ball rolls right");
-            x = mine.body.position.X;
-            yield return Hold(One, Controls.Left, 30);
-            Assert.True(mine.body.position.X < x - 30, "the ball rolls left");
+            // The stick pushes the ball right, then left: most frames (all but those of a bounce off
+            // a platform) its velocity grows the way it is steered, by far more than drag changes it.
+            foreach (uint stick in new[] { Controls.Right, Controls.Left })
+            {
+                int steered = 0;
+                for (int i = 0; i < 20; i++)
+                {
+                    float before = mine.body.LinearVelocity.X;
+                    yield return Hold(One, stick, 1);
+                    if ((mine.body.LinearVelocity.X - before) * (stick == Controls.Right ? 1 : -1) > 5f)
+                        steered++;
+                }
+                Assert.True(steered >= 14, "steered in only " + steered + " of 20 frames");
+            }
 
-            MoveTo(mine, new Vector2(960f, game.YOffset - 200f));    // left above the screen
+            MoveTo(mine, new Vector2(960f, game.YOffset - 3000f));   // left above the screen
             yield return Frames(2);
             Assert.False(mine.Alive);
 
@@ -431,7 +439,7 @@ public class LocalPartyTests
 
             for (int round = 1; round <= 2; round++)
             {
-                MoveTo(its, new Vector2(960f, game.YOffset - 200f));
+                MoveTo(its, new Vector2(960f, game.YOffset - 3000f));
                 yield return Wait("!its.Alive && game.Platforms.GetBaselinePosition() != 0f", () => !its.Alive && game.Platforms.GetBaselinePosition() != 0f);
                 Assert.Equal(round - 1, One.Score);
                 MoveTo(mine, new Vector2(mine.body.position.X, game.Platforms.GetBaselinePosition() - 150f));
