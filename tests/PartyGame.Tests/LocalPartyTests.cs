@@ -173,20 +173,26 @@ public class LocalPartyTests
     [Fact]
     public void TitleOptionsSetMusicAndSoundVolumeAndCreditsAndBackReturn()
     {
-        AudioManager audio = Environment.GetAudio();
-        float music = audio.MusicVolume, sound = audio.SoundVolume;
+        AudioManager audio = null;
+        float music = 1f, sound = 1f;
         try
         {
             GameRun.Play(Script);
         }
         finally
         {
-            audio.MusicVolume = music;
-            audio.SoundVolume = sound;
+            if (audio != null)
+            {
+                audio.MusicVolume = music;
+                audio.SoundVolume = sound;
+            }
         }
 
         IEnumerable Script()
         {
+            audio = Environment.GetAudio();
+            music = audio.MusicVolume;
+            sound = audio.SoundVolume;
             audio.MusicVolume = 1f;
             audio.SoundVolume = 1f;
             yield return JoinWithoutChoosing();
@@ -566,19 +572,22 @@ public class LocalPartyTests
     [Fact]
     public void PauseResumesSetsMusicVolumeAndReturnsToTheTitle()
     {
-        AudioManager audio = Environment.GetAudio();
-        float music = audio.MusicVolume;
+        AudioManager audio = null;
+        float music = 1f;
         try
         {
             GameRun.Play(Script, 150);
         }
         finally
         {
-            audio.MusicVolume = music;
+            if (audio != null)
+                audio.MusicVolume = music;
         }
 
         IEnumerable Script()
         {
+            audio = Environment.GetAudio();
+            music = audio.MusicVolume;
             audio.MusicVolume = 1f;
             yield return ToLobby();
             yield return Queue(GameTitle.Falldown, 6);
@@ -587,9 +596,10 @@ public class LocalPartyTests
             yield return Key(Keys.Enter);
             Assert.IsType<PauseScreen>(Top);
             Assert.True(GameClock.IsPaused());
-            long now = GameClock.Now;
+            Ball ball = Games.OfType<Falldown>().Single().GetBallContainer().GetBall(Bot);
+            Vector2 at = ball.body.position;
             yield return Frames(10);
-            Assert.Equal(now, GameClock.Now);
+            Assert.Equal(at, ball.body.position);                     // the game stands still
             yield return Key(Keys.Z);                         // Resume
             yield return Wait("!Games.OfType<PauseScreen>().Any()", () => !Games.OfType<PauseScreen>().Any());
             Assert.False(GameClock.IsPaused());
