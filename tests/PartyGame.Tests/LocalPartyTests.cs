@@ -33,7 +33,8 @@ public class LocalPartyTests
         while (!condition())
         {
             if (DateTime.Now > deadline)
-                throw new TimeoutException("waited in vain for " + what);
+                throw new TimeoutException("waited in vain for " + what + " (on " + string.Join(", ", Games.Select(g => g.gameTitle))
+                    + " with " + string.Join(", ", Players.Select(p => (p.IsBot ? "bot" : p.GetController().playerIndex.ToString()) + (p.GetController().Puppet ? " puppet" : ""))) + ")");
             yield return null;
         }
     }
