@@ -80,7 +80,7 @@ public class LocalPartyTests
     /// companion bot arrives.</summary>
     private static IEnumerable ToLobby()
     {
-        yield return Wait("Top is TitleScreen", () => Top is TitleScreen);
+        yield return Wait("the title, the last test's players gone", () => Top is TitleScreen && Players.Count == 0);
         yield return Key(Keys.Z);
         yield return Wait("Top is PartyScreen", () => Top is PartyScreen);
         yield return Wait("Players.Count == 2", () => Players.Count == 2);
@@ -89,7 +89,7 @@ public class LocalPartyTests
     /// <summary>Pad One joins at the title with a D-pad press, too short to move the highlight.</summary>
     private static IEnumerable JoinWithoutChoosing()
     {
-        yield return Wait("Top is TitleScreen", () => Top is TitleScreen);
+        yield return Wait("the title, the last test's players gone", () => Top is TitleScreen && Players.Count == 0);
         yield return Key(Keys.Down);
         yield return Wait("Players.Count == 1", () => Players.Count == 1);
     }
