@@ -239,6 +239,8 @@ public class LocalPartyTests
             Assert.True(main.Active);
             Assert.False(options.Active);
             Assert.Same(title, Top);
+            while (main.GetHighlightedIndex() != 0)                   // the title screen stays for the next test
+                yield return Press(One, Controls.SelectionUp);
         }
     }
 
