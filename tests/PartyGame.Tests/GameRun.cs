@@ -3,7 +3,8 @@
 // and steps each test's script once a frame from a component of the game, so a script acts between
 // two of the game's Updates. A script yields null to wait one frame, a Func<bool> to wait until it
 // holds, a TimeSpan to wait that long, or an IEnumerable to run those steps first. Failures and
-// time-outs surface from Play. Each script starts from the title screen with no players.
+// time-outs surface from Play. Each script starts from the title screen with no players and no
+// network session.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -49,6 +50,7 @@ internal static class GameRun
     private static IEnumerable Steps(Func<IEnumerable> script)
     {
         yield return Until(() => Environment.demoLabyrnith != null && Gamer().Count > 0);
+        Environment.KillNetworkSession();
         foreach (Player player in Environment.GetPlayers().GetPlayers().ToList())
             Environment.GetPlayers().RemovePlayer(player);
         yield return Until(() => Environment.GetGames().GetGames().Count == 1 && Environment.GetGames().GetGames()[0].gameTitle == GameTitle.TitleScreen);
