@@ -44,11 +44,7 @@ internal class AnnexGameStatePacket : GameStatePacket
             {
                 if (ball.player != null)
                 {
-                    toAppend.Write(ball.body.position.X);
-                    toAppend.Write(ball.body.position.Y);
-                    toAppend.Write(ball.body.rotation);
-                    toAppend.Write(ball.body.LinearVelocity.X);
-                    toAppend.Write(ball.body.LinearVelocity.Y);
+                    WriteBallMotion(toAppend, ball);
                 }
             }
         }
@@ -105,13 +101,7 @@ internal class AnnexGameStatePacket : GameStatePacket
             Ball ball = balls.GetBalls()[j];
             if (ball.player != null)
             {
-                float x = toRead.ReadSingle();
-                float y = toRead.ReadSingle();
-                ball.body.Position = new Vector2(x, y);
-                ball.body.Rotation = toRead.ReadSingle();
-                x = toRead.ReadSingle();
-                y = toRead.ReadSingle();
-                ball.body.LinearVelocity = new Vector2(x, y);
+                ReadBallMotion(toRead, ball);
                 k++;
             }
         }

@@ -49,11 +49,7 @@ internal class FalldownGameStatePacket : GameStatePacket
             {
                 if (ball.player != null)
                 {
-                    toAppend.Write(ball.body.position.X);
-                    toAppend.Write(ball.body.position.Y);
-                    toAppend.Write(ball.body.rotation);
-                    toAppend.Write(ball.body.LinearVelocity.X);
-                    toAppend.Write(ball.body.LinearVelocity.Y);
+                    WriteBallMotion(toAppend, ball);
                     // Lets Read kill or respawn the ball as the host did.
                     toAppend.Write(ball.Alive);
                 }
@@ -112,13 +108,7 @@ internal class FalldownGameStatePacket : GameStatePacket
             Ball ball = balls.GetBalls()[j];
             if (ball.player != null)
             {
-                float x = toRead.ReadSingle();
-                float y = toRead.ReadSingle();
-                ball.body.Position = new Vector2(x, y);
-                ball.body.Rotation = toRead.ReadSingle();
-                x = toRead.ReadSingle();
-                y = toRead.ReadSingle();
-                ball.body.LinearVelocity = new Vector2(x, y);
+                ReadBallMotion(toRead, ball);
 
                 alive = toRead.ReadBoolean();
                 // Kill or Respawn runs only when the host's flag differs from the local one, not

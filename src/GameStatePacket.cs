@@ -2,6 +2,7 @@
  * A base packet that holds the game world; subclasses override Write and Read, which do nothing
  * here.
  */
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Net;
 
 public class GameStatePacket {
@@ -15,6 +16,28 @@ public class GameStatePacket {
     }
 
     public virtual void Read(PacketReader toRead, int numberOfPlayers) {
+    }
+
+    /// <summary>
+    /// One ball's motion record, as the Annex and Falldown packets carry it: X, Y, rotation, X
+    /// velocity and Y velocity as floats.
+    /// </summary>
+    protected static void WriteBallMotion(PacketWriter toAppend, Ball ball) {
+        toAppend.Write(ball.body.position.X);
+        toAppend.Write(ball.body.position.Y);
+        toAppend.Write(ball.body.rotation);
+        toAppend.Write(ball.body.LinearVelocity.X);
+        toAppend.Write(ball.body.LinearVelocity.Y);
+    }
+
+    protected static void ReadBallMotion(PacketReader toRead, Ball ball) {
+        float x = toRead.ReadSingle();
+        float y = toRead.ReadSingle();
+        ball.body.Position = new Vector2(x, y);
+        ball.body.Rotation = toRead.ReadSingle();
+        x = toRead.ReadSingle();
+        y = toRead.ReadSingle();
+        ball.body.LinearVelocity = new Vector2(x, y);
     }
 
     public GameWorld game {
