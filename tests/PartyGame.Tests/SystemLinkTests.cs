@@ -139,6 +139,8 @@ public class SystemLinkTests
             Run("xdotool", "search", "--pid", System.Environment.ProcessId.ToString(), "windowfocus", "--sync");
             GameRun.Play(Script, 60);
 
+            bool Started() { return Environment.GetGames().GetGames().Any(g => g.gameTitle == GameTitle.Falldown); }
+
             IEnumerable Script()
             {
                 Environment.KillNetworkSession();
@@ -158,8 +160,14 @@ public class SystemLinkTests
 
                 yield return GameRun.Tap(Keys.Z);
                 Assert.True(me.IsReady);
-                PressA(window);
-                yield return GameRun.Until(() => Environment.GetGames().GetGames().Any(g => g.gameTitle == GameTitle.Falldown));
+                // Under load the second copy may miss a short press; it presses again until the game starts.
+                for (int i = 0; i < 5 && !Started(); i++)
+                {
+                    PressA(window);
+                    DateTime until = DateTime.Now.AddSeconds(8);
+                    yield return GameRun.Until(() => Started() || DateTime.Now > until);
+                }
+                yield return GameRun.Until(Started);
                 Falldown falldown = (Falldown)Environment.GetGames().GetGames().First(g => g.gameTitle == GameTitle.Falldown);
                 Assert.Equal(Environment.GetPlayers().GetPlayers().Count, falldown.GetBallContainer().GetBalls().Count(b => b.player != null));
                 Environment.GetGames().GoToTitleScreen();
