@@ -76,6 +76,19 @@ internal static class GameRun
         for (int i = 0; i < 20; i++) yield return null;
     }
 
+    /// <summary>Taps the key again, up to five times, while the condition does not hold five seconds
+    /// after a tap (a loaded machine may miss one), then waits for it.</summary>
+    public static IEnumerable TapUntil(Keys key, Func<bool> condition)
+    {
+        for (int i = 0; i < 5 && !condition(); i++)
+        {
+            yield return Tap(key);
+            DateTime until = DateTime.Now.AddSeconds(5);
+            yield return Until(() => condition() || DateTime.Now > until);
+        }
+        yield return Until(condition);
+    }
+
     /// <summary>Sets a puppet player's action bits for one frame (the stick at rest unless given), then
     /// leaves the pad at rest.</summary>
     public static IEnumerable Act(Player player, uint bits)

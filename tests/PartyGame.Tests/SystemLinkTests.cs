@@ -57,7 +57,8 @@ public class SystemLinkTests
             // The lobby's first bot comes after 1.8 seconds; the game needs two players.
             yield return GameRun.Until(() => Environment.GetPlayers().GetPlayers().Count == 2);
             ((PartyScreen)Environment.GetGames().GetGames().Last()).QueuedGame = title;
-            yield return GameRun.Tap(Keys.Z);
+            Player host = Environment.GetPlayers().GetPlayers().First(p => !p.IsBot);
+            yield return GameRun.TapUntil(Keys.Z, () => host.IsReady);
             yield return GameRun.Until(() => Environment.GetGames().GetGames().Any(g => g.gameTitle == title)
                 && Environment.GetGames().GetMostRecentGameTitle() != GameTitle.PartyScreen);
             GameWorld world = Environment.GetGames().GetGames().First(g => g.gameTitle == title);
@@ -128,12 +129,13 @@ public class SystemLinkTests
             }
             Assert.False(string.IsNullOrEmpty(window), "the second copy opened no window");
             // Its first A both signs pad One's player in and picks Host Party; it hosts on the first port.
-            for (int i = 0; i < 10 && !Run("ss", "-ulnH", "sport = :" + Port).Contains(Port); i++)
+            string listener = "pid=" + host.Id + ",";
+            for (int i = 0; i < 10 && !Run("ss", "-ulnpH", "sport = :" + Port).Contains(listener); i++)
             {
                 PressA(window).WaitForExit();
                 Thread.Sleep(5000);
             }
-            Assert.Contains(Port, Run("ss", "-ulnH", "sport = :" + Port));
+            Assert.Contains(listener, Run("ss", "-ulnpH", "sport = :" + Port));
 
             // The pads follow the keyboard of the focused window only.
             Run("xdotool", "search", "--pid", System.Environment.ProcessId.ToString(), "windowfocus", "--sync");
@@ -158,8 +160,7 @@ public class SystemLinkTests
                 Assert.Contains(me, Environment.GetPlayers().GetPlayers());
                 Assert.Equal(2, Environment.GetNetworkSession().AllGamers.Count);
 
-                yield return GameRun.Tap(Keys.Z);
-                Assert.True(me.IsReady);
+                yield return GameRun.TapUntil(Keys.Z, () => me.IsReady);
                 // Under load the second copy may miss a short press; it presses again until the game starts.
                 for (int i = 0; i < 5 && !Started(); i++)
                 {
