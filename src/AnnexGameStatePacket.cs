@@ -10,6 +10,7 @@
  * them in the same order; records beyond the local lists are read and dropped.
  */
 using System;
+using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Net;
 
@@ -25,28 +26,11 @@ internal class AnnexGameStatePacket : GameStatePacket
         BallContainer balls = (game as Annex).GetBallContainer();
         TileContainer tiles = (game as Annex).GetTileContainer();
 
-        byte count = 0;
-        if (balls != null)
+        List<Ball> playerBalls = PlayerBalls(balls);
+        toAppend.Write((byte)playerBalls.Count);
+        foreach (Ball ball in playerBalls)
         {
-            foreach (Ball ball in balls.GetBalls())
-            {
-                if (ball.player != null)
-                {
-                    count++;
-                }
-            }
-        }
-        toAppend.Write(count);
-
-        if (balls != null)
-        {
-            foreach (Ball ball in balls.GetBalls())
-            {
-                if (ball.player != null)
-                {
-                    WriteBallMotion(toAppend, ball);
-                }
-            }
+            WriteBallMotion(toAppend, ball);
         }
 
         // Annex has 98 tiles, so a byte counts them.
@@ -91,21 +75,15 @@ internal class AnnexGameStatePacket : GameStatePacket
         BallContainer balls = (game as Annex).GetBallContainer();
         TileContainer tiles = (game as Annex).GetTileContainer();
 
+        List<Ball> playerBalls = PlayerBalls(balls);
         int count = toRead.ReadByte();
-        int k = 0;
 
-        // k counts records read and j walks the local list, so the host's records go, in order,
-        // to the local balls that have a player.
-        for (int j = 0; balls != null && k < count && j < balls.GetBalls().Count; j++)
+        // The host's records go, in order, to the local balls that have a player.
+        for (int k = 0; k < count && k < playerBalls.Count; k++)
         {
-            Ball ball = balls.GetBalls()[j];
-            if (ball.player != null)
-            {
-                ReadBallMotion(toRead, ball);
-                k++;
-            }
+            ReadBallMotion(toRead, playerBalls[k]);
         }
-        for (; k < count; k++)
+        for (int k = playerBalls.Count; k < count; k++)
         {
             for (int i = 0; i < 5; i++)
             {

@@ -9,6 +9,7 @@
  * and client must list balls in the same order; records beyond the local list are read and dropped.
  */
 using System;
+using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Net;
 
@@ -30,30 +31,13 @@ internal class FalldownGameStatePacket : GameStatePacket
         toAppend.Write(falldown.Platforms != null && falldown.Platforms.BaseLine);
         toAppend.Write(falldown.Platforms != null && falldown.Platforms.ConfiguringBaseline);
 
-        byte count = 0;
-        if (balls != null)
+        List<Ball> playerBalls = PlayerBalls(balls);
+        toAppend.Write((byte)playerBalls.Count);
+        foreach (Ball ball in playerBalls)
         {
-            foreach (Ball ball in balls.GetBalls())
-            {
-                if (ball.player != null)
-                {
-                    count++;
-                }
-            }
-        }
-        toAppend.Write(count);
-
-        if (balls != null)
-        {
-            foreach (Ball ball in balls.GetBalls())
-            {
-                if (ball.player != null)
-                {
-                    WriteBallMotion(toAppend, ball);
-                    // Lets Read kill or respawn the ball as the host did.
-                    toAppend.Write(ball.Alive);
-                }
-            }
+            WriteBallMotion(toAppend, ball);
+            // Lets Read kill or respawn the ball as the host did.
+            toAppend.Write(ball.Alive);
         }
     }
 
@@ -97,37 +81,31 @@ internal class FalldownGameStatePacket : GameStatePacket
             }
         }
 
+        List<Ball> playerBalls = PlayerBalls(balls);
         int count = toRead.ReadByte();
-        int k = 0;
-        bool alive;
 
-        // k counts records read and j walks the local list, so the host's records go, in order,
-        // to the local balls that have a player.
-        for (int j = 0; balls != null && k < count && j < balls.GetBalls().Count; j++)
+        // The host's records go, in order, to the local balls that have a player.
+        for (int k = 0; k < count && k < playerBalls.Count; k++)
         {
-            Ball ball = balls.GetBalls()[j];
-            if (ball.player != null)
-            {
-                ReadBallMotion(toRead, ball);
+            Ball ball = playerBalls[k];
+            ReadBallMotion(toRead, ball);
 
-                alive = toRead.ReadBoolean();
-                // Kill or Respawn runs only when the host's flag differs from the local one, not
-                // on every packet.
-                if (ball.Alive != alive)
+            bool alive = toRead.ReadBoolean();
+            // Kill or Respawn runs only when the host's flag differs from the local one, not on
+            // every packet.
+            if (ball.Alive != alive)
+            {
+                if (!alive)
                 {
-                    if (!alive)
-                    {
-                        ball.Kill();
-                    }
-                    else
-                    {
-                        ball.Respawn(game.physicsSimulator);
-                    }
+                    ball.Kill();
                 }
-                k++;
+                else
+                {
+                    ball.Respawn(game.physicsSimulator);
+                }
             }
         }
-        for (; k < count; k++)
+        for (int k = playerBalls.Count; k < count; k++)
         {
             for (int i = 0; i < 5; i++)
             {

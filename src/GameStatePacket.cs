@@ -2,6 +2,7 @@
  * A base packet that holds the game world; subclasses override Write and Read, which do nothing
  * here.
  */
+using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Net;
 
@@ -16,6 +17,12 @@ public class GameStatePacket {
     }
 
     public virtual void Read(PacketReader toRead, int numberOfPlayers) {
+    }
+
+    /// <summary>The balls that have a player, in list order: those the Annex and Falldown packets
+    /// carry, matched record by record on the client.</summary>
+    protected static List<Ball> PlayerBalls(BallContainer balls) {
+        return balls == null ? new List<Ball>() : balls.GetBalls().FindAll(ball => ball.player != null);
     }
 
     /// <summary>
