@@ -114,6 +114,21 @@ namespace Microsoft.Xna.Framework.Net
             return true;
         }
 
+        /// <summary>The next datagram, or null when the socket reports an error instead (a peer's
+        /// closed port answers with one).</summary>
+        private static byte[] Receive(UdpClient socket, out IPEndPoint from)
+        {
+            from = null;
+            try
+            {
+                return socket.Receive(ref from);
+            }
+            catch (SocketException)
+            {
+                return null;
+            }
+        }
+
         private static void WriteGamertags(BinaryWriter writer, List<string> gamertags)
         {
             writer.Write(gamertags.Count);
@@ -196,19 +211,11 @@ namespace Microsoft.Xna.Framework.Net
                     {
                         continue;
                     }
-                    IPEndPoint from = null;
-                    byte[] datagram;
-                    try
-                    {
-                        datagram = socket.Receive(ref from);
-                    }
-                    catch (SocketException)
-                    {
-                        continue;
-                    }
+                    IPEndPoint from;
+                    byte[] datagram = Receive(socket, out from);
                     Message message;
                     BinaryReader reader;
-                    if (!TryOpen(datagram, out message, out reader) || message != Message.SessionInfo
+                    if (datagram == null || !TryOpen(datagram, out message, out reader) || message != Message.SessionInfo
                         || found.Exists(s => s.HostEndPoint.Equals(from)))
                     {
                         continue;
@@ -251,19 +258,11 @@ namespace Microsoft.Xna.Framework.Net
                 DateTime resend = DateTime.UtcNow + ResendTime;
                 while (DateTime.UtcNow < resend && _socket.Client.Poll(20000, SelectMode.SelectRead))
                 {
-                    IPEndPoint from = null;
-                    byte[] datagram;
-                    try
-                    {
-                        datagram = _socket.Receive(ref from);
-                    }
-                    catch (SocketException)
-                    {
-                        continue;
-                    }
+                    IPEndPoint from;
+                    byte[] datagram = Receive(_socket, out from);
                     Message message;
                     BinaryReader reader;
-                    if (!from.Equals(_hostEndPoint) || !TryOpen(datagram, out message, out reader))
+                    if (datagram == null || !from.Equals(_hostEndPoint) || !TryOpen(datagram, out message, out reader))
                     {
                         continue;
                     }
@@ -508,13 +507,9 @@ namespace Microsoft.Xna.Framework.Net
             }
             while (!_disposed && _socket.Available > 0)
             {
-                IPEndPoint from = null;
-                byte[] datagram;
-                try
-                {
-                    datagram = _socket.Receive(ref from);
-                }
-                catch (SocketException)
+                IPEndPoint from;
+                byte[] datagram = Receive(_socket, out from);
+                if (datagram == null)
                 {
                     continue;
                 }
