@@ -65,15 +65,36 @@ internal static class GameRun
     /// <summary>Until the condition holds (checked once a frame).</summary>
     public static Func<bool> Until(Func<bool> condition) { return condition; }
 
-    /// <summary>Holds a key for ten frames, as a person pressing it, in MonoGame's keyboard state (a
-    /// pad reports it a few frames late under load; menus take a move at most every 15 frames).</summary>
+    private static readonly Keys[] PadTwoKeys = { Keys.N, Keys.M, Keys.U, Keys.O, Keys.R, Keys.Y, Keys.Space, Keys.Tab, Keys.I, Keys.J, Keys.K, Keys.L };
+
+    private static bool Touched(GamePadState state)
+    {
+        return state.Buttons != new GamePadButtons() || state.DPad != new GamePadDPad() || state.ThumbSticks.Left != Vector2.Zero;
+    }
+
+    /// <summary>Presses a key of the keyboard pads once, held until its pad shows it. SDL hands the
+    /// virtual pads' state over only when MonoGame pumps its events, once a tick; on a busy machine
+    /// a slow Draw makes a tick run many updates, so a press held for some updates is missed or
+    /// repeated. Draws are skipped while the key is down, so the press lasts a tick of one or two
+    /// updates; then the pad is left at rest longer than the menus' repeat delay.</summary>
     public static IEnumerable Tap(Keys key)
     {
+        PlayerIndex pad = PadTwoKeys.Contains(key) ? PlayerIndex.Two : PlayerIndex.One;
+        Game game = (Game)typeof(Game).GetProperty("Instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
         List<Keys> held = (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
         held.Add(key);
-        for (int i = 0; i < 10; i++) yield return null;
+        while (!Touched(GamePad.GetState(pad)))
+        {
+            game.SuppressDraw();
+            yield return null;
+        }
         held.Remove(key);
-        for (int i = 0; i < 20; i++) yield return null;
+        while (Touched(GamePad.GetState(pad)))
+        {
+            game.SuppressDraw();
+            yield return null;
+        }
+        for (int i = 0; i < 16; i++) yield return null;
     }
 
     /// <summary>Taps the key again, up to five times, while the condition does not hold five seconds

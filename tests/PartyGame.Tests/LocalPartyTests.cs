@@ -44,44 +44,12 @@ public class LocalPartyTests
         for (int i = 0; i < count; i++) yield return null;
     }
 
-    private static readonly Keys[] PadTwoKeys = { Keys.N, Keys.M, Keys.U, Keys.O, Keys.R, Keys.Y, Keys.Space, Keys.Tab, Keys.I, Keys.J, Keys.K, Keys.L };
-
-    private static bool Touched(GamePadState state)
-    {
-        return state.Buttons != new GamePadButtons() || state.DPad != new GamePadDPad() || state.ThumbSticks.Left != Vector2.Zero;
-    }
-
-    /// <summary>Presses a key of the keyboard pads once, held until its pad shows it. SDL hands the
-    /// virtual pads' state over only when MonoGame pumps its events, once a tick; on a busy machine
-    /// a slow Draw makes a tick run many updates, so a press held for some updates is missed or
-    /// repeated. Draws are skipped while the key is down, so the press lasts a tick of one or two
-    /// updates; then the pad is left at rest longer than the menus' repeat delay.</summary>
-    private static IEnumerable Key(Keys key)
-    {
-        PlayerIndex pad = PadTwoKeys.Contains(key) ? PlayerIndex.Two : PlayerIndex.One;
-        Game game = (Game)typeof(Game).GetProperty("Instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        List<Keys> held = (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        held.Add(key);
-        while (!Touched(GamePad.GetState(pad)))
-        {
-            game.SuppressDraw();
-            yield return null;
-        }
-        held.Remove(key);
-        while (Touched(GamePad.GetState(pad)))
-        {
-            game.SuppressDraw();
-            yield return null;
-        }
-        yield return Frames(16);
-    }
-
     /// <summary>Pad One joins at the title with A, which also picks Host Party; the lone player's
     /// companion bot arrives.</summary>
     private static IEnumerable ToLobby()
     {
         yield return Wait("the title, the last test's players gone", () => Top is TitleScreen && Players.Count == 0);
-        yield return Key(Keys.Z);
+        yield return GameRun.Tap(Keys.Z);
         yield return Wait("Top is PartyScreen", () => Top is PartyScreen);
         yield return Wait("Players.Count == 2", () => Players.Count == 2);
     }
@@ -90,7 +58,7 @@ public class LocalPartyTests
     private static IEnumerable JoinWithoutChoosing()
     {
         yield return Wait("the title, the last test's players gone", () => Top is TitleScreen && Players.Count == 0);
-        yield return Key(Keys.Down);
+        yield return GameRun.Tap(Keys.Down);
         yield return Wait("Players.Count == 1", () => Players.Count == 1);
     }
 
@@ -98,18 +66,18 @@ public class LocalPartyTests
     /// with Start and pad One sends the bots away with RB and Back.</summary>
     private static IEnumerable PadTwoInsteadOfBots()
     {
-        yield return Key(Keys.Space);
+        yield return GameRun.Tap(Keys.Space);
         yield return Wait("Players.Any(p => !p.IsBot && p.GetController().playerIndex == PlayerIndex.Two)", () => Players.Any(p => !p.IsBot && p.GetController().playerIndex == PlayerIndex.Two));
         while (Players.Any(p => p.IsBot))
         {
             if (Players[Environment.GetPlayers().ToggledIndex].IsBot)
             {
                 Player bot = Players[Environment.GetPlayers().ToggledIndex];
-                yield return Key(Keys.Back);
+                yield return GameRun.Tap(Keys.Back);
                 yield return Wait("!Players.Contains(bot)", () => !Players.Contains(bot));
             }
             else
-                yield return Key(Keys.W);
+                yield return GameRun.Tap(Keys.W);
         }
     }
 
@@ -118,17 +86,17 @@ public class LocalPartyTests
     {
         PartyScreen lobby = (PartyScreen)Top;
         while (lobby.QueuedGame != title)
-            yield return Key(Keys.Right);
+            yield return GameRun.Tap(Keys.Right);
         while (Environment.GetCurrentDemo().OptionsIndex != option)
-            yield return Key(Keys.Down);
+            yield return GameRun.Tap(Keys.Down);
     }
 
     /// <summary>Every human presses A; then waits out the countdown over the new game.</summary>
     private static IEnumerable Start<T>() where T : GameWorld
     {
         bool two = Players.Any(p => !p.IsBot && p.GetController().playerIndex == PlayerIndex.Two);
-        yield return Key(Keys.Z);
-        if (two) yield return Key(Keys.N);
+        yield return GameRun.Tap(Keys.Z);
+        if (two) yield return GameRun.Tap(Keys.N);
         yield return Wait("Games.OfType<T>().Any() && Games.OfType<CountDownScreen>().Any()", () => Games.OfType<T>().Any() && Games.OfType<CountDownScreen>().Any());
         yield return Wait("!Games.OfType<CountDownScreen>().Any()", () => !Games.OfType<CountDownScreen>().Any());
     }
@@ -285,36 +253,36 @@ public class LocalPartyTests
             PartyScreen lobby = (PartyScreen)Top;
 
             Color colour = One.color;
-            yield return Key(Keys.A);                       // X: colour
+            yield return GameRun.Tap(Keys.A);                       // X: colour
             Assert.NotEqual(colour, One.color);
 
-            yield return Key(Keys.S);                       // Y: a bot
+            yield return GameRun.Tap(Keys.S);                       // Y: a bot
             Assert.Equal(3, Players.Count);
             Assert.True(Players[2].IsBot);
 
             Environment.GetPlayers().ToggledIndex = 0;
-            yield return Key(Keys.W);                       // RB, RB, LB: slot 1
-            yield return Key(Keys.W);
+            yield return GameRun.Tap(Keys.W);                       // RB, RB, LB: slot 1
+            yield return GameRun.Tap(Keys.W);
             Assert.Equal(2, Environment.GetPlayers().ToggledIndex);
-            yield return Key(Keys.Q);
+            yield return GameRun.Tap(Keys.Q);
             Assert.Equal(1, Environment.GetPlayers().ToggledIndex);
             Player chosen = Players[1];
-            yield return Key(Keys.Back);                    // Back removes that bot
+            yield return GameRun.Tap(Keys.Back);                    // Back removes that bot
             yield return Wait("!Players.Contains(chosen)", () => !Players.Contains(chosen));
             Assert.Equal(2, Players.Count);
 
             GameTitle queued = lobby.QueuedGame;
-            yield return Key(Keys.Right);
+            yield return GameRun.Tap(Keys.Right);
             Assert.NotEqual(queued, lobby.QueuedGame);
             Assert.Equal(lobby.QueuedGame, Environment.GetCurrentDemo().gameTitle);
-            yield return Key(Keys.Left);
+            yield return GameRun.Tap(Keys.Left);
             Assert.Equal(queued, lobby.QueuedGame);
 
             GameWorld demo = Environment.GetCurrentDemo();
             int option = demo.OptionsIndex;
-            yield return Key(Keys.Up);
+            yield return GameRun.Tap(Keys.Up);
             Assert.Equal((option + 1) % demo.Options.Length, demo.OptionsIndex);
-            yield return Key(Keys.Down);
+            yield return GameRun.Tap(Keys.Down);
             Assert.Equal(option, demo.OptionsIndex);
 
             // The preview: four bots play the queued minigame.
@@ -323,13 +291,13 @@ public class LocalPartyTests
             Assert.Equal(4, Environment.demoPlayers.GetPlayers().Count);
             Assert.All(Environment.demoPlayers.GetPlayers(), p => Assert.True(p.IsBot));
 
-            yield return Key(Keys.Space);                   // pad Two: Start joins
+            yield return GameRun.Tap(Keys.Space);                   // pad Two: Start joins
             yield return Wait("Players.Any(p => !p.IsBot && p.GetController().playerIndex == PlayerIndex.Two)", () => Players.Any(p => !p.IsBot && p.GetController().playerIndex == PlayerIndex.Two));
-            yield return Key(Keys.M);                       // B leaves
+            yield return GameRun.Tap(Keys.M);                       // B leaves
             yield return Wait("!Players.Any(p => !p.IsBot && p.GetController().playerIndex == PlayerIndex.Two)", () => !Players.Any(p => !p.IsBot && p.GetController().playerIndex == PlayerIndex.Two));
             Assert.Same(lobby, Top);
 
-            yield return Key(Keys.X);                       // B: Exit
+            yield return GameRun.Tap(Keys.X);                       // B: Exit
             yield return Wait("Top is TitleScreen", () => Top is TitleScreen);
         }
     }
@@ -344,7 +312,7 @@ public class LocalPartyTests
             yield return ToLobby();
             PartyScreen lobby = (PartyScreen)Top;
             yield return Queue(GameTitle.Gravitation, 0);
-            yield return Key(Keys.Z);
+            yield return GameRun.Tap(Keys.Z);
             Assert.True(Environment.GetPlayers().AllReady());
             for (int i = 0; i < 20; i++)
             {
@@ -353,16 +321,16 @@ public class LocalPartyTests
             }
             Assert.True((bool)Field(lobby, "_sorryTrialFlag"));
 
-            yield return Key(Keys.Left);                    // Falldown: not ready any more
+            yield return GameRun.Tap(Keys.Left);                    // Falldown: not ready any more
             Assert.Equal(GameTitle.Falldown, lobby.QueuedGame);
             Assert.False(One.IsReady);
 
             Environment.GetPlayers().ToggledIndex = 0;
-            yield return Key(Keys.W);                       // the companion goes
+            yield return GameRun.Tap(Keys.W);                       // the companion goes
             Assert.True(Players[Environment.GetPlayers().ToggledIndex].IsBot);
-            yield return Key(Keys.Back);
+            yield return GameRun.Tap(Keys.Back);
             yield return Wait("Players.Count == 1", () => Players.Count == 1);
-            yield return Key(Keys.Z);
+            yield return GameRun.Tap(Keys.Z);
             Assert.True(One.IsReady);
             for (int i = 0; i < 20; i++)
             {
@@ -371,10 +339,10 @@ public class LocalPartyTests
             }
             Assert.Equal(173f, ((tfloat)Field(lobby, "_playerCountOffset")).GetTarget());
 
-            yield return Key(Keys.S);                       // a bot joins: everyone un-readied
+            yield return GameRun.Tap(Keys.S);                       // a bot joins: everyone un-readied
             Assert.Equal(2, Players.Count);
             Assert.False(One.IsReady);
-            yield return Key(Keys.Z);
+            yield return GameRun.Tap(Keys.Z);
             Assert.True(lobby.Switching);
             yield return Wait("Games.OfType<Falldown>().Any()", () => Games.OfType<Falldown>().Any());
             ToTitle();
@@ -427,7 +395,7 @@ public class LocalPartyTests
             yield return Press(One, Controls.SelectionUp);      // Back to Lobby
             yield return Press(One, Controls.Select);
             yield return Wait("Top is PartyScreen", () => Top is PartyScreen);
-            yield return Key(Keys.X);
+            yield return GameRun.Tap(Keys.X);
             yield return Wait("Top is TitleScreen", () => Top is TitleScreen);
         }
     }
@@ -567,7 +535,7 @@ public class LocalPartyTests
             Assert.Same(screen, Top);
             opened.SetValue(screen, DateTime.Now.Ticks - 250000000L);   // as if 25 s had gone by
             yield return Wait("Top is PartyScreen", () => Top is PartyScreen);
-            yield return Key(Keys.X);
+            yield return GameRun.Tap(Keys.X);
             yield return Wait("Top is TitleScreen", () => Top is TitleScreen);
         }
     }
@@ -596,33 +564,33 @@ public class LocalPartyTests
             yield return Queue(GameTitle.Falldown, 6);
             yield return Start<Falldown>();
 
-            yield return Key(Keys.Enter);
+            yield return GameRun.Tap(Keys.Enter);
             Assert.IsType<PauseScreen>(Top);
             Assert.True(GameClock.IsPaused());
             Ball ball = Games.OfType<Falldown>().Single().GetBallContainer().GetBall(Bot);
             Vector2 at = ball.body.position;
             yield return Frames(10);
             Assert.Equal(at, ball.body.position);                     // the game stands still
-            yield return Key(Keys.Z);                         // Resume
+            yield return GameRun.Tap(Keys.Z);                         // Resume
             yield return Wait("!Games.OfType<PauseScreen>().Any()", () => !Games.OfType<PauseScreen>().Any());
             Assert.False(GameClock.IsPaused());
             Assert.Equal(1f, audio.MusicVolume, 3);
 
-            yield return Key(Keys.Enter);
-            yield return Key(Keys.Down);                      // Music volume
-            yield return Key(Keys.Z);
-            yield return Key(Keys.Up);                        // 10 -> 9
-            yield return Key(Keys.Up);                        // 9 -> 8
-            yield return Key(Keys.Z);
-            yield return Key(Keys.Up);                        // Resume
-            yield return Key(Keys.Z);
+            yield return GameRun.Tap(Keys.Enter);
+            yield return GameRun.Tap(Keys.Down);                      // Music volume
+            yield return GameRun.Tap(Keys.Z);
+            yield return GameRun.Tap(Keys.Up);                        // 10 -> 9
+            yield return GameRun.Tap(Keys.Up);                        // 9 -> 8
+            yield return GameRun.Tap(Keys.Z);
+            yield return GameRun.Tap(Keys.Up);                        // Resume
+            yield return GameRun.Tap(Keys.Z);
             yield return Wait("!Games.OfType<PauseScreen>().Any()", () => !Games.OfType<PauseScreen>().Any());
             Assert.Equal(0.8f, audio.MusicVolume, 3);
             Assert.Equal(0.8f, MediaPlayer.Volume, 3);
 
-            yield return Key(Keys.Enter);
-            yield return Key(Keys.Up);                        // Return to title screen
-            yield return Key(Keys.Z);
+            yield return GameRun.Tap(Keys.Enter);
+            yield return GameRun.Tap(Keys.Up);                        // Return to title screen
+            yield return GameRun.Tap(Keys.Z);
             yield return Wait("Top is TitleScreen", () => Top is TitleScreen);
             Assert.False(GameClock.IsPaused());
         }

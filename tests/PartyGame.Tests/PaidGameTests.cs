@@ -49,42 +49,27 @@ public class PaidGameTests
     {
         yield return TimeSpan.FromSeconds(2);
         while (!Players().Any(p => !p.IsBot))
-            yield return Press(Keys.Z, Buttons.A);
+            yield return GameRun.Tap(Keys.Z);
         _stage = "joined";
-        yield return Press(Keys.Z, Buttons.A);
+        yield return GameRun.Tap(Keys.Z);
         yield return GameRun.Until(() => Top() == GameTitle.PartyScreen && Players().Count > 1);
         while (Players().Count < players)
         {
-            yield return Press(Keys.S, Buttons.Y);
+            yield return GameRun.Tap(Keys.S);
             for (int i = 0; i < 20; i++) yield return null;
         }
         while (Environment.GetCurrentDemo().gameTitle != title)
         {
-            yield return Press(Keys.Right, Buttons.DPadRight);
+            yield return GameRun.Tap(Keys.Right);
             for (int i = 0; i < 40; i++) yield return null;
         }
         while (Environment.GetCurrentDemo().OptionsIndex != option)
         {
-            yield return Press(Keys.Down, Buttons.DPadDown);
+            yield return GameRun.Tap(Keys.Down);
             for (int i = 0; i < 20; i++) yield return null;
         }
-        yield return Press(Keys.Z, Buttons.A);
+        yield return GameRun.Tap(Keys.Z);
         yield return GameRun.Until(() => Environment.GetGames().GetMostRecentGameTitle() == title);
-    }
-
-    /// <summary>Holds a key until pad One reports its button down, then lets go until it reports it up: under load
-    /// the game may run several Updates between two polls of the pads.</summary>
-    private static IEnumerable Press(Keys key, Buttons button)
-    {
-        List<Keys> held = (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        held.Add(key);
-        _stage = "holding " + key + " at " + Environment.GetGames().GetGames().Last().gameTitle;
-        yield return GameRun.Until(() => GamePad.GetState(PlayerIndex.One).IsButtonDown(button));
-        for (int i = 0; i < 3; i++) yield return null;
-        held.Remove(key);
-        _stage = "released " + key;
-        yield return GameRun.Until(() => GamePad.GetState(PlayerIndex.One).IsButtonUp(button));
-        for (int i = 0; i < 20; i++) yield return null;
     }
 
     /// <summary>Leaves the game for the title screen with the screen shared again, as the party
