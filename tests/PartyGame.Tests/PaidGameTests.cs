@@ -47,7 +47,6 @@ public class PaidGameTests
     /// queues the game with its option and gets ready; ends when the game has started.</summary>
     private static IEnumerable StartFromLobby(GameTitle title, int option, int players)
     {
-        yield return TimeSpan.FromSeconds(2);
         while (!Players().Any(p => !p.IsBot))
             yield return GameRun.Tap(Keys.Z);
         _stage = "joined";
