@@ -11,7 +11,6 @@
  */
 using System;
 using System.Collections.Generic;
-using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Net;
 
 internal class AnnexGameStatePacket : GameStatePacket
