@@ -1,7 +1,7 @@
 /*
  * Counts the wall-building steps of the Labyrinth loader. LabyrinthWalls sets the total and the
- * loader thread increments once per step; GetPercentage gives the share done, 0 to 1. A client,
- * which builds nothing itself, shows the host's share through SetFakePercentage.
+ * loader thread increments once per step; GetPercentage gives the share done, 0 to 1. A client
+ * shows the host's share through SetFakePercentage until its own LabyrinthWalls resets the bar.
  */
 using System.Threading;
 

@@ -1,5 +1,5 @@
 /// <summary>
-/// Indexes Audio's _sounds list; member order must match the order in which the constructor adds
+/// Indexes AudioManager's _sounds list; member order must match the order in which loadAllSounds adds
 /// sounds.
 /// </summary>
 public enum SoundType

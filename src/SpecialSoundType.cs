@@ -1,5 +1,5 @@
 /// <summary>
-/// Indexes Audio's _specialSounds list by position. TileCapture0 maps to tileCapture1, and the
+/// Indexes AudioManager's _specialSounds list by position. TileCapture0 maps to tileCapture1, and the
 /// menu, count-down and Elimination members fall on null slots.
 /// </summary>
 public enum SpecialSoundType
