@@ -84,7 +84,8 @@ public class BotPlayer : Player
         if (_ball != null)
         {
             Vector2 temp = (_target - _ball.body.position);
-            temp.Normalize();
+            if (temp != Vector2.Zero)
+                temp.Normalize();
             
             temp.Y =  - temp.Y;
 

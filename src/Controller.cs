@@ -221,7 +221,7 @@ public class Controller
                             if (!flag)
                                 this.packet |= 0xFFU;
                             else
-                                this.packet |= 0xD4U;
+                                this.packet |= 0xDAU;
                         }
                         else
                         {

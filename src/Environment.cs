@@ -52,6 +52,8 @@ public class Environment:Microsoft.Xna.Framework.Game
 
 	//networking krap
 	private static NetworkSession networkSession;
+	// A session the join thread found, handed to the game loop, which alone sets networkSession.
+	private static NetworkSession joinedSession;
 		
 	//packets
 	private static PacketWriter packetWriter = new PacketWriter();
@@ -353,6 +355,13 @@ public class Environment:Microsoft.Xna.Framework.Game
 	}
 	
 	private void NetworkLoop() {
+		
+		NetworkSession joined = Interlocked.Exchange(ref joinedSession, null);
+		if(joined != null) {
+			KillNetworkSession();
+			networkSession = joined;
+			HookSessionEvents();
+		}
 				
 		// With no session, only the sign-in prompt runs and nothing is sent or received.
 		if (networkSession == null) {
@@ -655,8 +664,8 @@ public class Environment:Microsoft.Xna.Framework.Game
 				
 				
 				// Session gamers and players are paired by position: gamer g gets player g as its
-				// Tag.
-				for(int g = 0; g < networkSession.AllGamers.Count; g++) {
+				// Tag. Gamers beyond the players get theirs from GamerJoinedEventHandler.
+				for(int g = 0; g < networkSession.AllGamers.Count && g < players.GetPlayers().Count; g++) {
 					
 					networkSession.AllGamers[g].Tag = players.GetPlayers()[g];
 					
@@ -739,8 +748,6 @@ public class Environment:Microsoft.Xna.Framework.Game
 					indices[rndIndex] = temp;
 				}
 								
-				bool joined = false;
-							
 				for(int h = 0; h < indices.Count; h++) 
 				{	
 										
@@ -753,20 +760,14 @@ public class Environment:Microsoft.Xna.Framework.Game
 						availableSessions[indices[h]].SessionProperties[1] == (Guide.IsTrialMode ? 0 : 1) 
 					    )
 					{					
-						networkSession = NetworkSession.Join(availableSessions[indices[h]]);
-						
-						joined = true;
+						// The game loop takes the session over and hooks its events (NetworkLoop),
+						// so the handlers see a real session.
+						joinedSession = NetworkSession.Join(availableSessions[indices[h]]);
 						
 						break;
 						
 					}
 					
-				}
-				
-				// Events are hooked only after a successful join, so the handlers see a real
-				// session.
-				if(joined) {
-					HookSessionEvents();
 				}
 				
 				
@@ -887,6 +888,7 @@ public class Environment:Microsoft.Xna.Framework.Game
 				}
 				
 				networkSession = NetworkSession.JoinInvited(4);
+				HookSessionEvents();
 			}
 		}
 		catch {}
@@ -1000,7 +1002,7 @@ public class Environment:Microsoft.Xna.Framework.Game
 			// A packet from a remote sender marks that sender's player as Puppet, then its count
 			// byte and player records go to ServerConfigurePlayers; i is the record's slot within
 			// this packet. Packets from local senders are not parsed and only clear Puppet.
-			if(!sender.IsLocal)
+			if(sender != null && !sender.IsLocal)
 			{
 				Player player = sender.Tag as Player;
 				

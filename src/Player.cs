@@ -56,6 +56,9 @@ public class Player
             case 4:
                 scoreIncrement = 1;
                 break;
+            default:
+                scoreIncrement = 0;
+                break;
         }
         
         if (Environment.GetNetworkSession() == null || Environment.GetNetworkSession().IsHost)
@@ -98,12 +101,12 @@ public class Player
             //check if in other pool already
             foreach (Player player in Environment.GetPlayers(isDemoPlayer).GetPlayers())
             {
-                if (player.IsBot || player.GetGamer().Gamertag.Equals(gamer.Gamertag))
+                if (!player.IsBot && player.GetGamer() != null && player.GetGamer().Gamertag.Equals(gamer.Gamertag))
                 {
                     //same gamer, check if indexes are the same
                     foreach (Player player2 in Environment.GetPlayers(isDemoPlayer).GetPlayers())
                     {
-                        if (player2.IsBot || player2.GetGamer().Gamertag.Equals(gamer.Gamertag))
+                        if (!player2.IsBot && player2.GetGamer() != null && player2.GetGamer().Gamertag.Equals(gamer.Gamertag))
                         {
                             if (player2.GetLocalIndex() == _localIndex)//same gamer and index
                             {
@@ -677,7 +680,7 @@ public class Player
         if (!isDemoPlayer)
         {
             //kill remote players if they left the network
-            if (_gamer != null && !_isBot && _controller.Puppet && Environment.GetNetworkSession() != null && Environment.GetNetworkSession().LocalGamers.Contains(_gamer as LocalNetworkGamer))
+            if (_gamer != null && !_isBot && _controller.Puppet && Environment.GetNetworkSession() != null && _gamer is NetworkGamer && !Environment.GetNetworkSession().AllGamers.Contains(_gamer as NetworkGamer))
             {
                 _isDying = true;
             }

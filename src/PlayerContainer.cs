@@ -47,6 +47,8 @@ public class PlayerContainer
     public void CycleToggledIndex(bool up)
     {
         ManageToggledIndex();
+        if (_players.Count == 0)
+            return;
         if (up)
             this.ToggledIndex = (byte)((this.ToggledIndex + 1) % _players.Count);
         else
@@ -373,7 +375,7 @@ public class PlayerContainer
         {
             if (p.GetGamer() == null || p.GetGamer().Gamertag == null)
             {
-                return null;
+                continue;
             }
             if (p.GetGamer().Gamertag.CompareTo(g.Gamertag) == 0)
             {
@@ -1098,7 +1100,8 @@ public class PlayerContainer
                         }
                         if (networkG != null)
                         {
-                            if (_players.Count <= 4)
+                            indexToStartInsert = Math.Min(indexToStartInsert, _players.Count);
+                            if (_players.Count < 4)
                             {
                                 if (ps.IsBot())
                                 {
@@ -1108,9 +1111,9 @@ public class PlayerContainer
                                 {
                                     _players.Insert(Math.Min(indexToStartInsert, _players.Count), new Player(networkG, 0, Color.Red, false, _forDemo));
                                 }
+                                _players[indexToStartInsert].MakePlayer(ps);
+                                ConfigureTargetWindowsForAddition(_players[indexToStartInsert]);
                             }
-                            _players[indexToStartInsert].MakePlayer(ps);
-                            ConfigureTargetWindowsForAddition(_players[indexToStartInsert]);
                         }
                     }
                     ++indexToStartInsert;
@@ -1493,6 +1496,7 @@ public class PlayerContainer
             }
             if (!array[0] || !array[1] || !array[2])
             {
+                array = new bool[3];
                 for (int i = 0; i < _players.Count; ++i)
                 {
                     if (_players[i].Target.windowPosition == WindowPosition.TopLeft)

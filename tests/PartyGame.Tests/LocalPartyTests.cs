@@ -303,6 +303,31 @@ public class LocalPartyTests
     }
 
     [Fact]
+    public void AnAndroidAlreadyAtItsTargetRestsItsStick()
+    {
+        GameRun.Play(Script);
+
+        IEnumerable Script()
+        {
+            yield return ToLobby();
+            BotPlayer bot = (BotPlayer)Bot, demoBot = (BotPlayer)Environment.demoPlayers.GetPlayers()[0];
+            yield return Wait("demoBot.ball != null", () => demoBot.ball != null);
+            Ball ball = demoBot.ball;
+            ball.body.isStatic = true;
+            bot.ball = ball;
+            bot.gameWorld = Top;                                      // the lobby: no AI, the target is the ball itself
+            yield return TimeSpan.FromSeconds(0.5);
+            uint packet = bot.GetController().Packet;
+            bot.ball = null;
+            ball.body.isStatic = false;
+            Assert.InRange(packet >> 8 & 0xFF, 0x7Fu, 0x80u);
+            Assert.InRange(packet & 0xFF, 0x7Fu, 0x80u);
+            yield return GameRun.Tap(Keys.X);
+            yield return Wait("Top is TitleScreen", () => Top is TitleScreen);
+        }
+    }
+
+    [Fact]
     public void TheGameStartsOnlyWhenEveryoneIsReadyWithTwoPlayersAndNotATrialLockedGame()
     {
         GameRun.Play(Script);

@@ -92,6 +92,46 @@ public class SystemLinkTests
         }
     }
 
+    /// <summary>
+    /// With a second profile signed in (pad Two) and only pad One's player, Host Party pairs the
+    /// one player with the first gamer; the session's events are still hooked, so every gamer,
+    /// the second too, gets its player.
+    /// </summary>
+    [Fact]
+    public void HostingWithMoreSignedInGamersThanPlayersStillTagsEveryGamer()
+    {
+        string port = System.Environment.GetEnvironmentVariable("PARTYGAME_NET_PORT");
+        string gamertags = System.Environment.GetEnvironmentVariable("PARTYGAME_GAMERTAG");
+        IList signedIn = (IList)typeof(Gamer).GetField("signedIn", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        System.Environment.SetEnvironmentVariable("PARTYGAME_NET_PORT", Port);
+        try
+        {
+            GameRun.Play(Script, 60);
+        }
+        finally
+        {
+            while (signedIn.Count > 1)
+                signedIn.RemoveAt(signedIn.Count - 1);
+            System.Environment.SetEnvironmentVariable("PARTYGAME_GAMERTAG", gamertags);
+            System.Environment.SetEnvironmentVariable("PARTYGAME_NET_PORT", port);
+        }
+
+        IEnumerable Script()
+        {
+            System.Environment.SetEnvironmentVariable("PARTYGAME_GAMERTAG", Gamer.SignedInGamers[0].Gamertag + ",Second");
+            Guide.ShowSignIn(4, false);
+            Assert.Equal(2, Gamer.SignedInGamers.Count);
+            yield return GameRun.Tap(Keys.Z);
+            yield return GameRun.Until(() => Environment.GetGames().GetGames().Last().gameTitle == GameTitle.PartyScreen
+                && Environment.GetNetworkSession() != null);
+            yield return TimeSpan.FromSeconds(0.5);
+            Assert.Equal(2, Environment.GetNetworkSession().AllGamers.Count);
+            Assert.All(Environment.GetNetworkSession().AllGamers, g => Assert.IsAssignableFrom<Player>(g.Tag));
+            Environment.GetGames().GoToTitleScreen();
+            yield return GameRun.Until(() => Environment.GetGames().GetMostRecentGameTitle() == GameTitle.TitleScreen);
+        }
+    }
+
     private static IEnumerable<Ball> Balls(GameWorld world)
     {
         if (world is Falldown) return ((Falldown)world).GetBallContainer().GetBalls();
