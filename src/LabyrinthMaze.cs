@@ -146,7 +146,7 @@ public class LabyrinthMaze
                 }
             }
 
-            buffer.RemoveAt(0);
+            buffer.Remove(tile);
         }
 
         // Adds up to _width random extra openings, creating loops; a pick that points off the grid
