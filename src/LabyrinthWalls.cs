@@ -304,9 +304,9 @@ class LabyrinthWalls
     /// <returns>The array index.</returns>
     private int index(int x, int y)
     {
-        // Row-major index using the width the maze was built with: in a 10-wide maze, (3, 2) maps
-        // to 2 * 10 + 3 = 23.
-        return ((y * _width) + x);
+        // Row-major index using the maze's own width, which it rounds up to even: in a 10-wide
+        // maze, (3, 2) maps to 2 * 10 + 3 = 23.
+        return ((y * _maze.GetWidth()) + x);
     }
 
 
