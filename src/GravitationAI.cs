@@ -37,6 +37,8 @@ class GravitationAI
                 distance = VectorStatic.DistanceSquared(position, bot.ball.body.position);
                 if (distance < distnearest)
                 {
+                    distsecondNearest = distnearest;
+                    secondRepulsive = mostRepulsive;
                     distnearest = distance;
                     mostRepulsive = position;
                 }
