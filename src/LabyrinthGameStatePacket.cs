@@ -48,7 +48,7 @@ public class LabyrinthGameStatePacket : GameStatePacket
 
                 xPositions[numberOfPlayers] = (short)ball.body.position.X;
                 yPositions[numberOfPlayers] = (short)ball.body.position.Y;
-                rotations[numberOfPlayers] = (byte)(ball.body.rotation * (255 / MathHelper.TwoPi));//Rotation is compressed into a single byte over one full turn
+                rotations[numberOfPlayers] = (byte)((ball.body.rotation % MathHelper.TwoPi + MathHelper.TwoPi) % MathHelper.TwoPi * (255 / MathHelper.TwoPi));//Rotation, taken into one full turn, is compressed into a single byte
 
                 //X speed goes into the high byte and Y speed into the low byte, each divided by 4 and offset by 128 so as to not have negative numbers
                 velocities[numberOfPlayers] = (ushort)(velocities[numberOfPlayers] | ((ushort)MathHelper.Clamp(ball.body.LinearVelocity.X / 4 + 128, 0, 255) << 8));
@@ -118,18 +118,19 @@ public class LabyrinthGameStatePacket : GameStatePacket
             return;
         }
 
+        List<Ball> balls = PlayerBalls(((Labyrinth)game).GetBallContainer());
         for (int i = 0; i < numberOfPlayers; i++)
         {
             bool addA = true;
-            if (i < ((Labyrinth)game).GetBallContainer().GetBalls().Count)
+            if (i < balls.Count)
             {
-                if (((Labyrinth)game).GetBallContainer().GetBalls()[i].player != null)
+                if (balls[i].player != null)
                 {
-                    ((Labyrinth)game).GetBallContainer().GetBalls()[i].body.Position = new Vector2(toRead.ReadInt16(), toRead.ReadInt16());
-                    ((Labyrinth)game).GetBallContainer().GetBalls()[i].body.Rotation = (float)toRead.ReadByte() * (MathHelper.TwoPi / 255);
+                    balls[i].body.Position = new Vector2(toRead.ReadInt16(), toRead.ReadInt16());
+                    balls[i].body.Rotation = (float)toRead.ReadByte() * (MathHelper.TwoPi / 255);
                     ushort velocity = toRead.ReadUInt16();
-                    ((Labyrinth)game).GetBallContainer().GetBalls()[i].body.LinearVelocity.X = (((velocity >> 8) - 128f)) * 4f;
-                    ((Labyrinth)game).GetBallContainer().GetBalls()[i].body.LinearVelocity.Y = ((velocity & 255) - 128f) * 4f;
+                    balls[i].body.LinearVelocity.X = (((velocity >> 8) - 128f)) * 4f;
+                    balls[i].body.LinearVelocity.Y = ((velocity & 255) - 128f) * 4f;
                     addA = false;
                 }
             }
