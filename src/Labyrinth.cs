@@ -182,6 +182,7 @@ public class Labyrinth : GameWorld
         _balls.SetAIBalls();
 
         CountDownTimer = long.MaxValue;
+        _score = 4;
 
         for (int i = 0; i < 4; i++)
             GetMaze().BFS(GetMaze().GetTiles()[random.Next(GetMaze().GetTiles().Length)], i);
