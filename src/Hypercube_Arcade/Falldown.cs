@@ -456,7 +456,7 @@ using Microsoft.Xna.Framework.Graphics;
                             float[] xCoords = null;
                             int index = 0;
 
-                            if (Environment.GetPlayers(IsDemo()).GetPlayers().Count == 2)
+                            if (Environment.GetPlayers(IsDemo()).GetPlayers().Count <= 2)
                             {
                                 xCoords = new float[] { 960f};
                             }
