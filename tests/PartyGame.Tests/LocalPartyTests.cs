@@ -302,6 +302,34 @@ public class LocalPartyTests
         }
     }
 
+    /// <summary>In the Labyrinth preview the first bot's finish restarts the round, and the
+    /// next round's first finisher again gets the top score.</summary>
+    [Fact]
+    public void LabyrinthPreviewRestartsItsScoresEachRound()
+    {
+        GameRun.Play(Script);
+
+        IEnumerable Script()
+        {
+            yield return ToLobby();
+            yield return Queue(GameTitle.Labyrinth, 0);
+            Labyrinth demo = (Labyrinth)Environment.GetCurrentDemo();
+            yield return Wait("demo.IsDoneLoading", () => demo.IsDoneLoading);
+            List<Player> bots = Environment.demoPlayers.GetPlayers();
+            for (int round = 1; round <= 2; round++)
+            {
+                Player finisher = bots[round];
+                MoveTo(demo.GetBallContainer().GetBall(finisher), new Vector2(-2000f, 0f));
+                yield return Wait("finisher.Score != 0", () => finisher.Score != 0);
+                Assert.Equal(4, finisher.Score);
+                MoveTo(demo.GetBallContainer().GetBall(bots[0]), new Vector2(-2000f, 0f));
+                yield return Wait("bots.All(p => p.Score == 0)", () => bots.All(p => p.Score == 0));
+            }
+            yield return GameRun.Tap(Keys.X);
+            yield return Wait("Top is TitleScreen", () => Top is TitleScreen);
+        }
+    }
+
     [Fact]
     public void TheGameStartsOnlyWhenEveryoneIsReadyWithTwoPlayersAndNotATrialLockedGame()
     {
@@ -436,6 +464,34 @@ public class LocalPartyTests
             yield return Press(One, Controls.Select);           // Play Again
             yield return Wait("Games.OfType<Falldown>().Any(g => g != game)", () => Games.OfType<Falldown>().Any(g => g != game));
             Assert.Equal(1, Games.OfType<Falldown>().Single().OptionsIndex);
+            ToTitle();
+        }
+    }
+
+    /// <summary>The bot is out and pad One reaches the baseline in the frame the session breaks,
+    /// leaving pad One alone: the round is scored and the bot's ball respawns in the middle.</summary>
+    [Fact]
+    public void FalldownRoundEndsWhenTheSessionBreaksAsTheLastBallScores()
+    {
+        GameRun.Play(Script, 150);
+
+        IEnumerable Script()
+        {
+            yield return ToLobby();
+            yield return Queue(GameTitle.Falldown, 1);
+            Player bot = Bot;
+            yield return Start<Falldown>();
+            Falldown game = Games.OfType<Falldown>().Single();
+            Ball mine = game.GetBallContainer().GetBall(One), its = game.GetBallContainer().GetBall(bot);
+            MoveTo(its, new Vector2(500f, game.YOffset - 3000f));
+            yield return Wait("!its.Alive && game.Platforms.GetBaselinePosition() != 0f", () => !its.Alive && game.Platforms.GetBaselinePosition() != 0f);
+            Environment.DestroyBrokenSession();
+            MoveTo(mine, new Vector2(mine.body.position.X, game.Platforms.GetBaselinePosition() - 150f));
+            yield return Frames(2);
+            Assert.Single(Players);
+            Assert.Equal(1, One.Score);
+            Assert.True(its.Alive, "the eliminated ball respawns");
+            Assert.Equal(960f, its.body.position.X);
             ToTitle();
         }
     }
