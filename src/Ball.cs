@@ -80,7 +80,7 @@ public class Ball
 	public bool Alive
 	{
 		get {return _isAlive;}
-		set	{_isAlive = true;}
+		set	{_isAlive = value;}
 	}
 
 	public Body body

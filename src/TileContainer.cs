@@ -158,7 +158,7 @@ class TileContainer
 
         for (int i = 0; i < _width - 1; i++)
         {
-            _temp.X = _tiles[i * 13 + 1].GetBody().position.X;
+            _temp.X = _tiles[i * (_height * 2 - 1) + 1].GetBody().position.X;
 
             _temp.Y = _boundingBox.Y + 8;
             Drawer.Draw(window,
