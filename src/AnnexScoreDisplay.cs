@@ -166,11 +166,11 @@ class AnnexScoreDisplay
 				}
 				if (_scores != null && _scores.Count > 1)
 				{
-					_scores[1].SetTarget(new Vector2((_leftBound.X + _rightBound.X) / 3, _rightBound.Y));
+					_scores[1].SetTarget(new Vector2(_leftBound.X + (_rightBound.X - _leftBound.X) / 3, _rightBound.Y));
 				}
 				if (_scores != null && _scores.Count > 2)
 				{
-					_scores[2].SetTarget(new Vector2((_leftBound.X + _rightBound.X) / 3 * 2, _rightBound.Y));
+					_scores[2].SetTarget(new Vector2(_leftBound.X + (_rightBound.X - _leftBound.X) / 3 * 2, _rightBound.Y));
 				}
 				if (_scores != null && _scores.Count > 3)
 				{

@@ -26,8 +26,8 @@ public class SideWall
     // Previous yOffsets used in the draw to fill in gaps between frames
     private float _previousYOffset;
     /// <summary>
-    /// Offsets from the last two Draw calls. They start at float.MaxValue until two Draw calls have
-    /// stored real values.
+    /// Offsets from the last two Draw calls. They start at float.MaxValue, which the first Draw call
+    /// replaces with its own offset.
     /// </summary>
     private float _previousYOffset2;
     private Color _transparency1, _transparency2;
@@ -93,6 +93,8 @@ public class SideWall
         // Two tiles 1915 apart are stacked per side so the texture covers the view as it scrolls.
         // (int)yOffset % 1915 wraps the offset, so yOffset 2000 gives 85 and tiles at y 515 and
         // 2430. The left side turns a quarter turn one way and the right side the other way.
+        if (_previousYOffset == float.MaxValue)
+            _previousYOffset = _previousYOffset2 = yOffset;
         for (int i = 0; i < 2; i++)
         {
             Drawer.Draw(_forDemo ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.CliffPlatform), new Vector2(-117f, 600f - (int)yOffset % 1915 + 1915 * i), null, Color.White, MathHelper.PiOver2, VectorStatic.V_957p5_98p5, new Vector2(1, 2), SpriteEffects.None, 1);
