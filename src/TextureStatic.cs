@@ -1,6 +1,6 @@
 /*
  * Loads every shared texture once through Environment.GetContent() and hands them out by
- * ImageType. Load retries each asset in its own loop until it succeeds. It loads the blank,
+ * ImageType. Load loads each asset in its own loop and rethrows a failed load. It loads the blank,
  * gradient and title images and the nineteen hypercube frames first, then calls LevelLoader for
  * the background, ball, annex and platform images. Get maps an ImageType to its field and falls
  * back to the blank texture, and the indexed overload picks one hypercube frame. Load must finish
@@ -58,13 +58,12 @@ internal class TextureStatic
     // Loading sustains all textures.
     public static void Load()
     {
-        // Infinite loop hack: If loading fails, load each image individually until all are loaded.
-        // Still not sure why this is happening.
+        // Each image loads in its own loop; a failed load is rethrown, not retried.
         while (true)
         {
-            // Only the load sits inside the try. On any exception, continue repeats the attempt,
-            // and break leaves the loop only after the assignment succeeded. There is no attempt
-            // limit, so an asset that never loads keeps Load from returning.
+            // Only the load sits inside the try. Any exception is rethrown to the caller, and
+            // break leaves the loop after the assignment succeeded, so each loop runs once and a
+            // missing or corrupt asset stops Load with its error.
             try
             {
                 // The verbatim string keeps the backslash as a path separator instead of an escape
@@ -73,7 +72,7 @@ internal class TextureStatic
             }
             catch
             {
-                continue;
+                throw;
             }
             break;
         }
@@ -85,7 +84,7 @@ internal class TextureStatic
             }
             catch
             {
-                continue;
+                throw;
             }
             break;
         }
@@ -97,7 +96,7 @@ internal class TextureStatic
             }
             catch
             {
-                continue;
+                throw;
             }
             break;
         }
@@ -106,7 +105,7 @@ internal class TextureStatic
         _hypercube = new Texture2D[19];
         for (int i = 0; i < _hypercube.Length; i++)
         {
-            while (true) // Infinite loop hack: If loading fails, load each image individually until all are loaded.
+            while (true) // Each image loads in its own loop; a failed load is rethrown, not retried.
             {
                 try
                 {
@@ -116,11 +115,10 @@ internal class TextureStatic
                 }
                 catch (Exception e)
                 {
-                    // Unlike the other loops, this one writes each failure to the console before
-                    // retrying, so a frame that keeps failing prints its exception on every
-                    // attempt.
+                    // Unlike the other loops, this one writes the failure to the console before
+                    // rethrowing it.
                     Console.WriteLine(e.ToString());
-                    continue;
+                    throw;
                 }
                 break;
             }
@@ -132,7 +130,7 @@ internal class TextureStatic
     }
 
     /// <summary>
-    /// Loads the remaining images with the same retry loop as Load. It is private and reached only
+    /// Loads the remaining images with the same loop as Load. It is private and reached only
     /// from Load, so calling Load alone fills every field.
     /// </summary>
     private static void LevelLoader()
@@ -145,7 +143,7 @@ internal class TextureStatic
             }
             catch
             {
-                continue;
+                throw;
             }
             break;
         }
@@ -157,7 +155,7 @@ internal class TextureStatic
             }
             catch
             {
-                continue;
+                throw;
             }
             break;
         }
@@ -169,7 +167,7 @@ internal class TextureStatic
             }
             catch
             {
-                continue;
+                throw;
             }
             break;
         }
@@ -181,7 +179,7 @@ internal class TextureStatic
             }
             catch
             {
-                continue;
+                throw;
             }
             break;
         }
@@ -193,7 +191,7 @@ internal class TextureStatic
             }
             catch
             {
-                continue;
+                throw;
             }
             break;
         }
@@ -205,7 +203,7 @@ internal class TextureStatic
             }
             catch
             {
-                continue;
+                throw;
             }
             break;
         }
@@ -219,7 +217,7 @@ internal class TextureStatic
             }
             catch
             {
-                continue;
+                throw;
             }
             break;
         }
@@ -231,7 +229,7 @@ internal class TextureStatic
             }
             catch
             {
-                continue;
+                throw;
             }
             break;
         }        
@@ -243,7 +241,7 @@ internal class TextureStatic
             }
             catch
             {
-                continue;
+                throw;
             }
             break;
         }
@@ -255,7 +253,7 @@ internal class TextureStatic
             }
             catch
             {
-                continue;
+                throw;
             }
             break;
         }
@@ -267,7 +265,7 @@ internal class TextureStatic
             }
             catch
             {
-                continue;
+                throw;
             }
             break;
         }
@@ -279,7 +277,7 @@ internal class TextureStatic
             }
             catch
             {
-                continue;
+                throw;
             }
             break;
         }
@@ -291,7 +289,7 @@ internal class TextureStatic
             }
             catch
             {
-                continue;
+                throw;
             }
             break;
         }
@@ -303,7 +301,7 @@ internal class TextureStatic
             }
             catch
             {
-                continue;
+                throw;
             }
             break;
         }
@@ -315,7 +313,7 @@ internal class TextureStatic
             }
             catch
             {
-                continue;
+                throw;
             }
             break;
         }
@@ -327,7 +325,7 @@ internal class TextureStatic
             }
             catch
             {
-                continue;
+                throw;
             }
             break;
         }
@@ -339,7 +337,7 @@ internal class TextureStatic
             }
             catch
             {
-                continue;
+                throw;
             }
             break;
         }
@@ -351,12 +349,12 @@ internal class TextureStatic
             }
             catch
             {
-                continue;
+                throw;
             }
             break;
         }
-        // The fourth ball layer uses the same retry loop. Like every loop here, a failure repeats
-        // only this one load, and the images already loaded are not touched.
+        // The fourth ball layer uses the same loop. Like every loop here, a failure rethrows
+        // from this one load, and the images already loaded are not touched.
         while (true)
         {
             try
@@ -365,7 +363,7 @@ internal class TextureStatic
             }
             catch
             {
-                continue;
+                throw;
             }
             break;
         }        
@@ -377,7 +375,7 @@ internal class TextureStatic
             }
             catch
             {
-                continue;
+                throw;
             }
             break;
         }        
@@ -389,7 +387,7 @@ internal class TextureStatic
             }
             catch
             {
-                continue;
+                throw;
             }
             break;
         }
