@@ -145,6 +145,7 @@ class PauseScreen : GameWorld
                         // opening, or after an exit starts, is ignored.
                         if (initialTIme + 15000000 < DateTime.Now.Ticks)
                         {
+                            Environment.GetAudio().MusicVolume = Environment.GetAudio().PauseMusicVolumeBackup;
                             FadingOut = true;
 							TransitionPauseToExit();
                             initialTIme = DateTime.Now.Ticks;

@@ -588,6 +588,12 @@ public class LocalPartyTests
             Assert.Equal(0.8f, audio.MusicVolume, 3);
             Assert.Equal(0.8f, MediaPlayer.Volume, 3);
 
+            yield return GameRun.Tap(Keys.Enter);                     // Start resumes once 1.5 s are up
+            yield return TimeSpan.FromSeconds(1.6);
+            yield return GameRun.Tap(Keys.Enter);
+            yield return Wait("!Games.OfType<PauseScreen>().Any()", () => !Games.OfType<PauseScreen>().Any());
+            Assert.Equal(0.8f, audio.MusicVolume, 3);
+
             yield return GameRun.Tap(Keys.Enter);
             yield return GameRun.Tap(Keys.Up);                        // Return to title screen
             yield return GameRun.Tap(Keys.Z);
