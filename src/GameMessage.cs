@@ -32,6 +32,6 @@ class GameMessage
     }
     public bool HasMessage()
     {
-        return string.IsNullOrEmpty(_message);
+        return !string.IsNullOrEmpty(_message);
     }
 }

@@ -144,13 +144,19 @@ class Menu
             {
                 // When the selected entry is also the last one, the highlight moves up before
                 // removal to keep the index in range; with three entries and entry 2 selected,
-                // entry 1 becomes selected.
+                // entry 1 becomes selected. Any other selected entry hands the highlight to the
+                // next one, which takes its index; removing an entry before the selected one
+                // lowers the index by one, so it stays on the same entry.
                 if (i == _currentSelected &&
                     i == _entries.Count - 1 &&
                     _entries.Count > 1)
                 {
                     _entries[--_currentSelected].Highlighted = true;
                 }
+                else if (i == _currentSelected && _entries.Count > 1)
+                    _entries[i + 1].Highlighted = true;
+                else if (i < _currentSelected)
+                    --_currentSelected;
 
                 _entries.Remove(_entries[i]);
                 break;

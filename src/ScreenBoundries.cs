@@ -69,20 +69,21 @@ public class ScreenBoundries
 
     public void ForceWidth(int width)
     {
+        int oldWidth = screen.Right - screen.Left;
         setWidth(width);
-        setHeight((screen.Bottom - screen.Top) * screen.Width / (screen.Right - screen.Left));
+        setHeight((screen.Bottom - screen.Top) * screen.Width / oldWidth);
         Constrain();
     }
 
     private void setWidth(int width)
     {
-        screen = new Rectangle((int)(screen.X - screen.Width / 2f - (screen.Right - screen.Left) / 2f), screen.Y, width, screen.Height);
+        screen = new Rectangle((int)(screen.X + screen.Width / 2f - width / 2f), screen.Y, width, screen.Height);
         Constrain();
     }
 
     private void setHeight(int height)
     {
-        screen = new Rectangle(screen.X, (int)(screen.Y - screen.Height / 2f - (screen.Bottom - screen.Top) / 2f), screen.Width, height);
+        screen = new Rectangle(screen.X, (int)(screen.Y + screen.Height / 2f - height / 2f), screen.Width, height);
         Constrain();
     }
 

@@ -35,8 +35,8 @@ public class tVector2
         set
         {
             _value = value;
-            _valueX.Value = value.X;
-            _valueY.Value = value.Y;
+            _valueX = new tfloat(value.X);
+            _valueY = new tfloat(value.Y);
         }
     }
 

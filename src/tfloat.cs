@@ -28,6 +28,8 @@ public class tfloat
 
 	public void GoTo(float target, float duration) 
 	{ 
+		// A new target restarts the transition, so the next Update glides from the current value.
+		if (target != this._target) { this._previous = this._value; this._incrementTally = 0f; }
 		this._target = target;
 		this._duration = duration;
 	}
@@ -57,8 +59,8 @@ public class tfloat
 			return;
 		}
 
-		// The start value is captured only when a transition begins, so a Value set directly
-		// mid-transition is overwritten on the next Update.
+		// The start value is captured only when a transition begins or GoTo gets a new target,
+		// so a Value set directly mid-transition is otherwise overwritten on the next Update.
 		if (!_isTransitioning)
 		{
 			_previous = _value;
