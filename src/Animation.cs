@@ -44,6 +44,6 @@ public class Animation
 
 	public void Draw(WorldWindow window)
 	{
-		Drawer.Draw(window, TextureStatic.Get(ImageType.Hypercube,_currentIndex), Position, null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
+		Drawer.Draw(window, TextureStatic.Get(imageType,_currentIndex), Position, null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
 	}
 }

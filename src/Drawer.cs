@@ -203,17 +203,17 @@ internal class Drawer
     }
 
     /// <summary>
-    /// Converts the rectangle by dividing by the full-screen ratio, where the other draw calls
-    /// multiply. It then draws four edges clockwise (top, right, bottom, left) without further
-    /// scaling.
+    /// Converts the rectangle from design coordinates by multiplying by the full-screen ratio, as
+    /// the other draw calls do. It then draws four edges clockwise (top, right, bottom, left)
+    /// without further scaling.
     /// </summary>
     public static void DrawRectangle(Microsoft.Xna.Framework.Rectangle rect, int thickness, Microsoft.Xna.Framework.Color color, float layerDepth)
     {
         StartSpriteBatch(WorldWindow.GetFullScreenWindow());
-        Microsoft.Xna.Framework.Rectangle newRect = new Microsoft.Xna.Framework.Rectangle((int)(rect.X / (GetRatio(WorldWindow.GetFullScreenWindow()))),
-                                                                                          (int)(rect.Y / (GetRatio(WorldWindow.GetFullScreenWindow()))),
-                                                                                          (int)(rect.Width / (GetRatio(WorldWindow.GetFullScreenWindow()))),
-                                                                                          (int)(rect.Height / (GetRatio(WorldWindow.GetFullScreenWindow())))); 
+        Microsoft.Xna.Framework.Rectangle newRect = new Microsoft.Xna.Framework.Rectangle((int)(rect.X * (GetRatio(WorldWindow.GetFullScreenWindow()))),
+                                                                                          (int)(rect.Y * (GetRatio(WorldWindow.GetFullScreenWindow()))),
+                                                                                          (int)(rect.Width * (GetRatio(WorldWindow.GetFullScreenWindow()))),
+                                                                                          (int)(rect.Height * (GetRatio(WorldWindow.GetFullScreenWindow())))); 
         // Each edge is inset by thickness/2, using integer division, so the stroke stays inside
         // the rectangle. For (0,0,100,50) with thickness 4, the top edge runs from (2,2) to
         // (98,2). With thickness 3, the inset is 1.
