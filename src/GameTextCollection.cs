@@ -95,7 +95,7 @@ public class GameTextCollection : List<GameText>
         ); // JoinParty
         Add(
             new GameText(
-                Phrase.JoinParty,
+                Phrase.Options,
                 "Options",
                 (Enabled ? "Options" : String.Empty),
                 (Enabled ? "Optionen" : String.Empty),

@@ -277,7 +277,7 @@ public class PartyScreen : GameWorld
         }
         for (int i = 0; i < _nameOffsets.Length; i++)
         {
-            if (Environment.GetPlayers(false).GetPlayers().Count < i && !_nameOffsets[i].Transitioning())
+            if (Environment.GetPlayers(false).GetPlayers().Count <= i && !_nameOffsets[i].Transitioning())
             {
                 _nameOffsets[i].GoTo(-1350);
             }
