@@ -53,6 +53,8 @@ internal static class GameRun
         Environment.KillNetworkSession();
         foreach (Player player in Environment.GetPlayers().GetPlayers().ToList())
             Environment.GetPlayers().RemovePlayer(player);
+        // A fresh title screen: the last one may still be on its way to a party a test chose.
+        Environment.GetGames().GoToTitleScreen();
         yield return Until(() => Environment.GetGames().GetGames().Count == 1 && Environment.GetGames().GetGames()[0].gameTitle == GameTitle.TitleScreen);
         // Straight after a previous test's game the title screen missed the first join (seen, not
         // explained); a short settle avoids it.
