@@ -415,15 +415,17 @@ public class LocalPartyTests
             uint botTotal = bot.totalScore, oneTotal = One.totalScore;
             yield return Start<Falldown>();
             Falldown game = Games.OfType<Falldown>().Single();
-            Ball mine = game.GetBallContainer().GetBall(One);
+            Ball mine = game.GetBallContainer().GetBall(One), its = game.GetBallContainer().GetBall(bot);
 
             // The stick pushes the ball right, then left: most frames (all but those of a bounce off
             // a platform) its velocity grows the way it is steered, by far more than drag changes it.
+            // The bot's ball is kept out of the way, so it does not push the ball back.
             foreach (uint stick in new[] { Controls.Right, Controls.Left })
             {
                 int steered = 0;
                 for (int i = 0; i < 20; i++)
                 {
+                    MoveTo(its, new Vector2(1600f, mine.body.position.Y));
                     float before = mine.body.LinearVelocity.X;
                     yield return Hold(One, stick, 1);
                     if ((mine.body.LinearVelocity.X - before) * (stick == Controls.Right ? 1 : -1) > 5f)
