@@ -72,8 +72,7 @@ public class Controller
 
         if (!_puppet)
         {
-            GamePadState gs = GamePad.GetState(_playerIndex);
-            if(!gs.IsConnected)
+            if(!GamePad.GetState(_playerIndex).IsConnected)
             {
                 return 32896;
             }
@@ -94,49 +93,41 @@ public class Controller
         if(this.inputs.Count <= 1)
             return packet;
 
-        GamePadState gamePadState1 = inputs.Last();
-        if(gamePadState1.IsButtonDown(Buttons.DPadDown) || (inputs.Last().ThumbSticks.Left.Y < -0.7f || inputs.Last().ThumbSticks.Right.Y < -0.7f))
+        if(inputs.Last().IsButtonDown(Buttons.DPadDown) || (inputs.Last().ThumbSticks.Left.Y < -0.7f || inputs.Last().ThumbSticks.Right.Y < -0.7f))
             if(lastSelectionMovement > 15)
             {
                 this.packet |= 0x100000;
                 lastSelectionMovement = 0;
             }
 
-        GamePadState gamePadState2 = inputs.Last();
-        if(gamePadState2.IsButtonDown(Buttons.DPadUp) || (inputs.Last().ThumbSticks.Left.Y > 0.7f || inputs.Last().ThumbSticks.Right.Y > 0.7f))
+        if(inputs.Last().IsButtonDown(Buttons.DPadUp) || (inputs.Last().ThumbSticks.Left.Y > 0.7f || inputs.Last().ThumbSticks.Right.Y > 0.7f))
             if(lastSelectionMovement > 15)
             {
                 this.packet |= 0x200000;
                 lastSelectionMovement = 0;
             }
 
-        GamePadState gamePadState3 = inputs.Last();
-        if(gamePadState3.IsButtonDown(Buttons.DPadRight) || (inputs.Last().ThumbSticks.Left.X > 0.7f || inputs.Last().ThumbSticks.Right.X > 0.7f))
+        if(inputs.Last().IsButtonDown(Buttons.DPadRight) || (inputs.Last().ThumbSticks.Left.X > 0.7f || inputs.Last().ThumbSticks.Right.X > 0.7f))
             if (lastSelectionMovement > 15)
             {
                 this.packet |= 0x40000;
                 lastSelectionMovement = 0;
             }
 
-        GamePadState gamePadState4 = inputs.Last();
-        if (gamePadState4.IsButtonDown(Buttons.DPadLeft) || (inputs.Last().ThumbSticks.Left.X < -0.7f || inputs.Last().ThumbSticks.Right.X < -0.7f))
+        if (inputs.Last().IsButtonDown(Buttons.DPadLeft) || (inputs.Last().ThumbSticks.Left.X < -0.7f || inputs.Last().ThumbSticks.Right.X < -0.7f))
             if (lastSelectionMovement > 15)
             {
                 this.packet |= 0x80000;
                 lastSelectionMovement = 0;
             }
 
-        GamePadState gamePadState5 = inputs.Last();
-        if (gamePadState5.IsButtonDown(Buttons.A))
+        if (inputs.Last().IsButtonDown(Buttons.A))
         {
-            GamePadState gamePadState6 = inputs[inputs.Count - 2];
-            
-            if (gamePadState6.IsButtonUp(Buttons.A))
+            if (inputs[inputs.Count - 2].IsButtonUp(Buttons.A))
                 this.packet |= 0x20000;
         }
 
-        GamePadState gamePadState7 = inputs.Last();
-        if (gamePadState7.IsButtonDown(Buttons.B))
+        if (inputs.Last().IsButtonDown(Buttons.B))
             if(this.lastSelect > 35 || inputs[inputs.Count - 2].IsButtonUp(Buttons.B))
             {
                 this.packet |= 0x10000;
@@ -148,8 +139,7 @@ public class Controller
             || !Environment.GetGames().ContainsScreen(GameTitle.PauseScreen)) 
             && (!Environment.GetGames().IsPaused || Environment.GetGames().ContainsScreen(GameTitle.PauseScreen))))
         {
-            GamePadState state = GamePad.GetState(_playerIndex);
-            if(state.IsConnected)
+            if(GamePad.GetState(_playerIndex).IsConnected)
             {
                 bool flag;
                 if (!inputs.Last().IsButtonDown(Buttons.DPadUp)
@@ -193,8 +183,7 @@ public class Controller
                 }
             }
 
-            GamePadState gamePadState8 = GamePad.GetState(_playerIndex);
-            if(gamePadState8.IsConnected)
+            if(GamePad.GetState(_playerIndex).IsConnected)
             {
                 bool flag;
                 if (!inputs.Last().IsButtonDown(Buttons.DPadLeft)
@@ -241,38 +230,32 @@ public class Controller
         else
             packet |= 32896;
 
-        GamePadState gamePadState9 = inputs.Last();
-        if (gamePadState9.IsButtonDown(Buttons.Start))
+        if (inputs.Last().IsButtonDown(Buttons.Start))
             this.packet |= 0x400000U;
 
-        GamePadState gamePadState10 = inputs.Last();
-        if(gamePadState10.IsButtonDown(Buttons.X) && this.lastXButton > 15)
+        if(inputs.Last().IsButtonDown(Buttons.X) && this.lastXButton > 15)
         {
             this.packet |= 0x800000U;
             this.lastXButton = 0;
         }
 
-        GamePadState gamePadState11 = inputs.Last();
-        if(gamePadState11.IsButtonDown(Buttons.Y) && this.lastYButton > 15)
+        if(inputs.Last().IsButtonDown(Buttons.Y) && this.lastYButton > 15)
         {
             this.packet |= 0x1000000U;
             this.lastYButton = 0;
         }
 
-        GamePadState gamePadState12 = inputs.Last();
-        if(gamePadState12.IsButtonDown(Buttons.RightShoulder) && this.lastRightBumperButton > 15)
+        if(inputs.Last().IsButtonDown(Buttons.RightShoulder) && this.lastRightBumperButton > 15)
         {
             this.packet |= 0x4000000U;
             this.lastRightBumperButton = 0;
         }
-        GamePadState gamePadState13 = inputs.Last();
-        if (gamePadState13.IsButtonDown(Buttons.LeftShoulder) && lastLeftBumperButton > 15)
+        if (inputs.Last().IsButtonDown(Buttons.LeftShoulder) && lastLeftBumperButton > 15)
         {
             this.packet |= 0x8000000U;
             this.lastLeftBumperButton = 0;
         }
-        GamePadState gamePadState14 = inputs.Last();
-        if (gamePadState14.IsButtonDown(Buttons.Back) && this.lastBackButton > 15)
+        if (inputs.Last().IsButtonDown(Buttons.Back) && this.lastBackButton > 15)
         {
             this.packet |= 0x2000000U;
             this.lastBackButton = 0;
@@ -287,8 +270,7 @@ public class Controller
     {
         if(!_puppet)
         {
-            GamePadCapabilities gamePadCapabilities = GamePad.GetCapabilities(playerIndex);
-            if(!gamePadCapabilities.HasRightVibrationMotor || !GamePad.GetCapabilities(playerIndex).HasLeftVibrationMotor)
+            if(!GamePad.GetCapabilities(playerIndex).HasRightVibrationMotor || !GamePad.GetCapabilities(playerIndex).HasLeftVibrationMotor)
             {
                 return;
             }
