@@ -288,47 +288,47 @@ public class Controller
         switch (actionType)
         {
             case ActionType.GoBack:
-                return ((((int)packet & (int)0x00010000) == 0) ? float.NaN: 1.0f);
+                return (((packet & 0x00010000) == 0) ? float.NaN: 1.0f);
             case ActionType.Pause:
-                    return ((((int)packet & (int)0x00400000) == 0) ? float.NaN : 1.0f);
+                    return (((packet & 0x00400000) == 0) ? float.NaN : 1.0f);
 
             case ActionType.XButton:
-                    return ((((int)packet & (int)0x00800000) == 0) ? float.NaN : 1.0f);
+                    return (((packet & 0x00800000) == 0) ? float.NaN : 1.0f);
 
             case ActionType.YButton:
-                    return ((((int)packet & (int)0x01000000) == 0) ? float.NaN : 1.0f);
+                    return (((packet & 0x01000000) == 0) ? float.NaN : 1.0f);
   
             case ActionType.BackButton:
-                return ((((int)packet & (int)0x02000000) == 0) ? float.NaN : 1.0f);
+                return (((packet & 0x02000000) == 0) ? float.NaN : 1.0f);
 
             case ActionType.RightBumper:
-                return ((((int)packet & (int)0x04000000) == 0) ? float.NaN : 1.0f);
+                return (((packet & 0x04000000) == 0) ? float.NaN : 1.0f);
 
             case ActionType.LeftBumper:
-                return ((((int)packet & (int)0x08000000) == 0) ? float.NaN : 1.0f);
+                return (((packet & 0x08000000) == 0) ? float.NaN : 1.0f);
 
             case ActionType.Select:
-                    return ((((int)packet & (int)0x00020000) == 0) ? float.NaN : 1.0f);
+                    return (((packet & 0x00020000) == 0) ? float.NaN : 1.0f);
 
             case ActionType.SelectionDown:
-                    return ((((int)packet & (int)0x00100000) == 0) ? float.NaN : 1.0f);
+                    return (((packet & 0x00100000) == 0) ? float.NaN : 1.0f);
 
             case ActionType.SelectionLeft:
-                    return ((((int)packet & (int)0x00080000) == 0) ? float.NaN : 1.0f);
+                    return (((packet & 0x00080000) == 0) ? float.NaN : 1.0f);
 
             case ActionType.SelectionRight:
-                    return ((((int)packet & (int)0x00040000) == 0) ? float.NaN : 1.0f);
+                    return (((packet & 0x00040000) == 0) ? float.NaN : 1.0f);
 
             case ActionType.SelectionUp:
-                    return ((((int)packet & (int)0x00200000) == 0) ? float.NaN : 1.0f);
+                    return (((packet & 0x00200000) == 0) ? float.NaN : 1.0f);
 
             case ActionType.MoveHorizontal:
                 int data = (int)(packet & 0x0000FF00);
-                return  ((float)((data >> 8))-128f)/128f;
+                return  ((data >> 8)-128f)/128f;
 
             case ActionType.MoveVertical:
                  data = (int)(packet & 0x000000FF);
-                return ((float)data - 128f)/ 128f;
+                return (data - 128f)/ 128f;
             default:
                 return float.NaN;
         }
