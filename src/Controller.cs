@@ -141,12 +141,12 @@ public class Controller
         {
             if(GamePad.GetState(_playerIndex).IsConnected)
             {
-                bool flag;
+                bool diagonal;
                 if (!inputs.Last().IsButtonDown(Buttons.DPadUp)
                     && !(inputs.Last().IsButtonDown(Buttons.DPadDown)))
-                    flag = false;
+                    diagonal = false;
                 else
-                    flag = true;
+                    diagonal = true;
                 if (inputs.Last().ThumbSticks.Left.X == 0.0f && inputs.Last().ThumbSticks.Right.X == 0.0f && (inputs.Last().IsButtonUp(Buttons.DPadLeft) && inputs.Last().IsButtonUp(Buttons.DPadRight)))
                 {
                     this.packet |= 0x8000U;
@@ -156,14 +156,14 @@ public class Controller
                     if(inputs.Last().IsButtonDown(Buttons.DPadLeft) && !inputs.Last().IsButtonDown(Buttons.DPadRight))
                     {
                         this.packet &= 0xFFFF00FF;
-                        if (flag)
+                        if (diagonal)
                             this.packet |= 0x2500;
                     }
                     else
                     {
                         if(!inputs.Last().IsButtonDown(Buttons.DPadLeft) && inputs.Last().IsButtonDown(Buttons.DPadRight))
                         {
-                            if (!flag)
+                            if (!diagonal)
                                 this.packet |= 0xFF00;
                             else
                                 this.packet |= 0xDA00;
@@ -185,12 +185,12 @@ public class Controller
 
             if(GamePad.GetState(_playerIndex).IsConnected)
             {
-                bool flag;
+                bool diagonal;
                 if (!inputs.Last().IsButtonDown(Buttons.DPadLeft)
                         && !(inputs.Last().IsButtonDown(Buttons.DPadRight)))
-                    flag = false;
+                    diagonal = false;
                 else
-                    flag = true;
+                    diagonal = true;
                 if (inputs.Last().ThumbSticks.Left.Y == 0.0f && inputs.Last().ThumbSticks.Right.Y == 0.0f && (inputs.Last().IsButtonUp(Buttons.DPadUp) && inputs.Last().IsButtonUp(Buttons.DPadDown)))
                 {
                     this.packet |= 0x80U;
@@ -200,14 +200,14 @@ public class Controller
                     if(inputs.Last().IsButtonDown(Buttons.DPadUp) && !inputs.Last().IsButtonDown(Buttons.DPadDown))
                     {
                         this.packet &= 0xFFFFFF00;
-                        if (flag)
+                        if (diagonal)
                             this.packet |= 0x25U;
                     }
                     else
                     {
                         if(!inputs.Last().IsButtonDown(Buttons.DPadUp) && inputs.Last().IsButtonDown(Buttons.DPadDown))
                         {
-                            if (!flag)
+                            if (!diagonal)
                                 this.packet |= 0xFFU;
                             else
                                 this.packet |= 0xDAU;
