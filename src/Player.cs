@@ -487,9 +487,7 @@ public class Player
 
         set
         {
-            byte colorIndex = (byte)value;
-
-            switch (colorIndex)
+            switch (value)
             {
                 case 0:
                     _color = Color.Red;
@@ -692,7 +690,7 @@ public class Player
             }
             else if (_gamer is LocalNetworkGamer)
             {
-                UpdateVoiceColor(((NetworkGamer)(_gamer as LocalNetworkGamer)).IsTalking);
+                UpdateVoiceColor((_gamer as LocalNetworkGamer).IsTalking);
             }
 
             if (!IsGuest())//make sure guest index is erased
