@@ -20,7 +20,7 @@ public class Player
     private int _currentRank; //For score wipe effect
     private bool _isReady;
     private Vector2 _offset; //offset for player name
-    private PlayerNetworkPacket _networkPlacket;
+    private PlayerNetworkPacket _networkPacket;
     private bool _isBot;
     //Color Gradient for voice chat
     private long _lastTalkTime;
@@ -129,7 +129,7 @@ public class Player
         _controller = new Controller(playerIndex, !isLocal);
         _score = 0;
         _currentRank = 0;
-        _networkPlacket = new PlayerNetworkPacket(this);
+        _networkPacket = new PlayerNetworkPacket(this);
         _lastTalkTime = GameClock.Now;
         _previouslyTalking = false;
         _white = 0f;
@@ -241,7 +241,7 @@ public class Player
 
     public PlayerNetworkPacket GetNetworkPacket()
     {
-        return _networkPlacket;
+        return _networkPacket;
     }
 
     public Vector2 Offset
