@@ -656,17 +656,17 @@ public class PlayerContainer
     /// </summary>
     private void CleanUpRemoved()
     {
-        bool flag = true;
-        while (flag)
+        bool removedOne = true;
+        while (removedOne)
         {
-            flag = false;
+            removedOne = false;
             foreach (Player p in _players)
             {
                 if (p.IsDead())
                 {
                     TryAddPlayerToRemovedList(p);
                     _players.Remove(p);
-                    flag = true;
+                    removedOne = true;
                     break;
                 }
             }
@@ -1058,10 +1058,10 @@ public class PlayerContainer
     {
         if (Environment.GetNetworkSession() != null && !Environment.GetNetworkSession().IsHost)
         {
-            byte flag = 0;
+            byte attempts = 0;
             while (_players.Count < config.Count)
             {
-                if (flag++ > 120)
+                if (attempts++ > 120)
                 {
                     Environment.DestroyBrokenSession();
                     return;
