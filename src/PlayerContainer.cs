@@ -1447,27 +1447,27 @@ public class PlayerContainer
         }
         if (_players.Count == 4)
         {
-            bool[] array = new bool[4];
+            bool[] occupied = new bool[4];
             for (int i = 0; i < _players.Count; ++i)
             {
                 if (_players[i].Target.windowPosition == WindowPosition.BottomLeft)
                 {
-                    array[0] = true;
+                    occupied[0] = true;
                 }
                 else if (_players[i].Target.windowPosition == WindowPosition.BottomRight)
                 {
-                    array[1] = true;
+                    occupied[1] = true;
                 }
                 else if (_players[i].Target.windowPosition == WindowPosition.TopLeft)
                 {
-                    array[2] = true;
+                    occupied[2] = true;
                 }
                 else if (_players[i].Target.windowPosition == WindowPosition.TopRight)
                 {
-                    array[3] = true;
+                    occupied[3] = true;
                 }
             }
-            if (!array[0] || !array[1] || !array[2] || !array[3])
+            if (!occupied[0] || !occupied[1] || !occupied[2] || !occupied[3])
             {
                 this._players[0].Target.windowPosition = WindowPosition.TopLeft;
                 this._players[1].Target.windowPosition = WindowPosition.TopRight;
@@ -1478,42 +1478,42 @@ public class PlayerContainer
         }
         if (_players.Count == 3)
         {
-            bool[] array = new bool[3];
+            bool[] occupied = new bool[3];
             for (int i = 0; i < _players.Count; ++i)
             {
                 if (_players[i].Target.windowPosition == WindowPosition.BottomLeft)
                 {
-                    array[0] = true;
+                    occupied[0] = true;
                 }
                 else if (_players[i].Target.windowPosition == WindowPosition.BottomRight)
                 {
-                    array[1] = true;
+                    occupied[1] = true;
                 }
                 else if (_players[i].Target.windowPosition == WindowPosition.TopCenter)
                 {
-                    array[2] = true;
+                    occupied[2] = true;
                 }
             }
-            if (!array[0] || !array[1] || !array[2])
+            if (!occupied[0] || !occupied[1] || !occupied[2])
             {
-                array = new bool[3];
+                occupied = new bool[3];
                 for (int i = 0; i < _players.Count; ++i)
                 {
                     if (_players[i].Target.windowPosition == WindowPosition.TopLeft)
                     {
-                        array[0] = true;
+                        occupied[0] = true;
                     }
                     else if (_players[i].Target.windowPosition == WindowPosition.TopRight)
                     {
-                        array[1] = true;
+                        occupied[1] = true;
                     }
                     else if (_players[i].Target.windowPosition == WindowPosition.BottomCenter)
                     {
-                        array[2] = true;
+                        occupied[2] = true;
                     }
                 }
             }
-            if (!array[0] || !array[1] || !array[2])
+            if (!occupied[0] || !occupied[1] || !occupied[2])
             {
                 this._players[0].Target.windowPosition = WindowPosition.TopCenter;
                 this._players[1].Target.windowPosition = WindowPosition.BottomLeft;
@@ -1523,19 +1523,19 @@ public class PlayerContainer
         }
         if (_players.Count == 2)
         {
-            bool[] array = new bool[2];
+            bool[] occupied = new bool[2];
             for (int i = 0; i < _players.Count; ++i)
             {
                 if (_players[i].Target.windowPosition == WindowPosition.BottomCenter)
                 {
-                    array[0] = true;
+                    occupied[0] = true;
                 }
                 else if (_players[i].Target.windowPosition == WindowPosition.TopCenter)
                 {
-                    array[1] = true;
+                    occupied[1] = true;
                 }
             }
-            if (!array[0] || !array[1])
+            if (!occupied[0] || !occupied[1])
             {
                 this._players[0].Target.windowPosition = WindowPosition.TopCenter;
                 this._players[1].Target.windowPosition = WindowPosition.BottomCenter;
