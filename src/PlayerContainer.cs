@@ -1109,7 +1109,7 @@ public class PlayerContainer
                                 }
                                 else
                                 {
-                                    _players.Insert(Math.Min(indexToStartInsert, _players.Count), new Player(networkG, 0, Color.Red, false, _forDemo));
+                                    _players.Insert(Math.Min(indexToStartInsert, _players.Count), new Player(networkG, PlayerIndex.One, Color.Red, false, _forDemo));
                                 }
                                 _players[indexToStartInsert].MakePlayer(ps);
                                 ConfigureTargetWindowsForAddition(_players[indexToStartInsert]);
