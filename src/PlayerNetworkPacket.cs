@@ -95,15 +95,15 @@ public class PlayerNetworkPacket
     public static PlayerStruct Read(PacketReader toRead, int index)
     {
         ushort playerInfo = 0;
-        uint debugInfo = 0;
-        uint totalInp = 0;
+        uint controllerInfo = 0;
+        uint totalScore = 0;
         try
         {
             playerInfo = toRead.ReadUInt16();
-            totalInp = toRead.ReadUInt32();
-            debugInfo = 0;
+            totalScore = toRead.ReadUInt32();
+            controllerInfo = 0;
             if (playerInfo != 65535)
-                debugInfo = toRead.ReadUInt32();
+                controllerInfo = toRead.ReadUInt32();
         }
         catch
         {
@@ -113,11 +113,11 @@ public class PlayerNetworkPacket
         }
         // Bit 30 of the input word carries the host-kill flag, and receiving it ends the network
         // session before the struct is built.
-        if ((debugInfo & (1u << 30)) == (1u << 30))
+        if ((controllerInfo & (1u << 30)) == (1u << 30))
             Environment.KillNetworkSession();
         return new PlayerStruct(index, playerInfo & 3, (playerInfo & 12) >> 2, (playerInfo & 16) == 16,
             (playerInfo & 32) == 32, (byte)((playerInfo & 448) >> 6), (byte)((playerInfo & 65024) >> 9),
-            (debugInfo & (1u << 31)) == (1u << 31), debugInfo, totalInp);
+            (controllerInfo & (1u << 31)) == (1u << 31), controllerInfo, totalScore);
     }
 
     #endregion Read and Writes
