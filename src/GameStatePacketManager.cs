@@ -10,8 +10,8 @@ class GameStatePacketManager
 	{
 		//Write the number of players and that the object continues
 		byte firstByte = 0;
-		firstByte |= (byte)((byte)(MathHelper.Clamp(Environment.GetPlayers().GetPlayers().Count, 0, 4)) << 5);
-		firstByte |= (byte)(1);
+		firstByte |= (byte)(MathHelper.Clamp(Environment.GetPlayers().GetPlayers().Count, 0, 4) << 5);
+		firstByte |= 1;
 		toAppend.Write(firstByte);
 
 		//Write GameClock
@@ -86,8 +86,8 @@ class GameStatePacketManager
 
 		//Reads the current state
 		byte nextByte = toRead.ReadByte();
-		bool countdown = (nextByte & (byte)2) == 2;
-		bool gameover = (nextByte & (byte)1) == 1;
+		bool countdown = (nextByte & 2) == 2;
+		bool gameover = (nextByte & 1) == 1;
 
 		//Reads the action packaet
 		int type = toRead.ReadByte();
