@@ -582,13 +582,13 @@ public class PartyScreen : GameWorld
 
                 if (!float.IsNaN(p.GetController().Contains(ActionType.BackButton)) && Environment.GetPlayers(false).GetPlayers().Count > Environment.GetPlayers(false).ToggledIndex)
                 {
-                    if (!Environment.GetPlayers(false).GetPlayers()[(int)Environment.GetPlayers(false).ToggledIndex].isLocal() ||
-                        Environment.GetPlayers(false).GetPlayers()[(int)Environment.GetPlayers(false).ToggledIndex].IsBot)
+                    if (!Environment.GetPlayers(false).GetPlayers()[Environment.GetPlayers(false).ToggledIndex].isLocal() ||
+                        Environment.GetPlayers(false).GetPlayers()[Environment.GetPlayers(false).ToggledIndex].IsBot)
                     {
-                        Environment.GetPlayers(false).RemovePlayer(Environment.GetPlayers(false).GetPlayers()[(int)Environment.GetPlayers(false).ToggledIndex]);
+                        Environment.GetPlayers(false).RemovePlayer(Environment.GetPlayers(false).GetPlayers()[Environment.GetPlayers(false).ToggledIndex]);
                         if (_nameOffsets.Length > Environment.GetPlayers(false).ToggledIndex)
                         {
-                            _nameOffsets[(int)Environment.GetPlayers(false).ToggledIndex].GoTo(-1350);
+                            _nameOffsets[Environment.GetPlayers(false).ToggledIndex].GoTo(-1350);
                         }
 
                         _buttonScales[5].Value = 0.5f;
@@ -783,8 +783,8 @@ public class PartyScreen : GameWorld
 
         //Remove Bot Button
         if (Environment.GetPlayers(false).GetPlayers().Count > 0 &&
-            (!Environment.GetPlayers(false).GetPlayers()[(int)Environment.GetPlayers(false).ToggledIndex].IsHost() ||
-            Environment.GetPlayers(false).GetPlayers()[(int)Environment.GetPlayers(false).ToggledIndex].IsBot) &&
+            (!Environment.GetPlayers(false).GetPlayers()[Environment.GetPlayers(false).ToggledIndex].IsHost() ||
+            Environment.GetPlayers(false).GetPlayers()[Environment.GetPlayers(false).ToggledIndex].IsBot) &&
             (Environment.GetNetworkSession() == null || Environment.GetNetworkSession().IsHost))
         {
             textCol = Color.White;
@@ -796,7 +796,7 @@ public class PartyScreen : GameWorld
         Drawer.DrawControllerSymbol(WorldWindow.GetFullScreenWindow(), "#", VectorStatic.V_1245_1095, textCol, 0, Drawer.GetControllerFont().MeasureString("#") / 2,
            Vector2.One * _buttonScales[5].Value, SpriteEffects.None, 1.0f);
 
-        text = Environment.GetPlayers(false).GetPlayers().Count > 0 && Environment.GetPlayers(false).GetPlayers()[(int)Environment.GetPlayers(false).ToggledIndex].IsBot ?
+        text = Environment.GetPlayers(false).GetPlayers().Count > 0 && Environment.GetPlayers(false).GetPlayers()[Environment.GetPlayers(false).ToggledIndex].IsBot ?
             Environment.gameText.Text(Phrase.RemoveAndroid) : Environment.gameText.Text(Phrase.RemovePlayer);
 
         Drawer.DrawString(WorldWindow.GetFullScreenWindow(), text, VectorStatic.V_1305_1050, textCol, 0,
