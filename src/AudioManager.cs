@@ -251,7 +251,7 @@ public class AudioManager
     /// </summary>
     private SoundEffect LoadSoundEffect(String fileName)
     {
-        return(SoundEffect)(Environment.GetContent().Load<SoundEffect>(Path.Combine("Cube_Arcade_Sounds", fileName)));
+        return Environment.GetContent().Load<SoundEffect>(Path.Combine("Cube_Arcade_Sounds", fileName));
         
     }
     #endregion
