@@ -49,7 +49,7 @@ public class GaussianSmoothing
 		if(!Done())
 		{
 			Drawer.Draw(WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.Blank), WorldWindow.GetFullScreenRectangle(),
-				null,new Color((byte)0, (byte)0, (byte)0, (byte)(255-(byte)MathHelper.Clamp((float)_darkness, 0f, 255f))), 0, Vector2.Zero,
+				null,new Color((byte)0, (byte)0, (byte)0, (byte)(255-(byte)MathHelper.Clamp(_darkness, 0f, 255f))), 0, Vector2.Zero,
 				SpriteEffects.None, 1);
 		}
 	}

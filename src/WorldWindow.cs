@@ -136,7 +136,7 @@ public class WorldWindow
                 // for 2560 by 1440 that gives 1152, 240, 1280, 720.
                 _demoScreen._viewport.X = (int)(GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Width * 0.45f);
                 _demoScreen._viewport.Y = (int)(GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Height * 1.6f / 9.6f);
-                _demoScreen._viewport.Width = (int)(GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Width / 2);
+                _demoScreen._viewport.Width = GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Width / 2;
                 _demoScreen._viewport.Height = (int)(GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Height * 1.6f / 3.2f);
             }
         }
