@@ -130,9 +130,9 @@ public class ScreenBoundries
         }
     }
 
-    public void ShakeScreen(long timeToShakeInMilliSeconds)
+    public void ShakeScreen(long timeToShakeInTicks)
     {
-        shakeTimer = timeToShakeInMilliSeconds + GameClock.Now;
+        shakeTimer = timeToShakeInTicks + GameClock.Now;
     }
 
     /// <summary>
