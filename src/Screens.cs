@@ -29,7 +29,7 @@ class PauseScreen : GameWorld
     /// Tick timestamp taken when the screen opens and reset when the exit begins, so the fade-out
     /// is timed from that moment. It also gates the Pause button.
     /// </summary>
-    long initialTIme;
+    long initialTime;
 	/// <summary>
 	/// selectionMenu holds Resume, music volume, sound volume and return-to-title. numbersMenu is
 	/// the 0–10 picker, and its highlighted index divided by 10 gives the volume.
@@ -80,7 +80,7 @@ class PauseScreen : GameWorld
 		pausedRotation.GoTo(0f, 0.50f);
 
         transparency = 0f;
-        initialTIme = DateTime.Now.Ticks;
+        initialTime = DateTime.Now.Ticks;
     }
 
     public override void Update()
@@ -101,7 +101,7 @@ class PauseScreen : GameWorld
             // With t = elapsed ticks / 1,000,000 (tenths of a second), this mirrors the fade-in
             // curve: it starts near 2/3 and drops to 0.05 at about t = 7.5, roughly 0.75 s, when
             // the screen disposes itself.
-            transparency = (2f / 3) - 1 / (1.5f + 1.5f * (float)Math.Exp(-((DateTime.Now.Ticks - initialTIme) / 1000000.0f) + 5));
+            transparency = (2f / 3) - 1 / (1.5f + 1.5f * (float)Math.Exp(-((DateTime.Now.Ticks - initialTime) / 1000000.0f) + 5));
             if (transparency <= 0.05f)
             {
                 Disposed = true;
@@ -111,7 +111,7 @@ class PauseScreen : GameWorld
         {
             // Logistic fade-in 1/(1.5 + 1.5·e^(5−t)): about 0.004 at t = 0, 1/3 at t = 5 (0.5 s),
             // and approaching 2/3.
-            transparency = 1 / (1.5f + 1.5f * (float)Math.Exp(-((DateTime.Now.Ticks - initialTIme) / 1000000.0f) + 5));
+            transparency = 1 / (1.5f + 1.5f * (float)Math.Exp(-((DateTime.Now.Ticks - initialTime) / 1000000.0f) + 5));
             foreach (Player player in Environment.GetPlayers(false).GetPlayers())
             {
                 // Puppet controllers are skipped, so only directly controlled players drive the
@@ -129,7 +129,7 @@ class PauseScreen : GameWorld
 							Environment.GetAudio().MusicVolume = Environment.GetAudio().PauseMusicVolumeBackup;
 							FadingOut = true;
 							TransitionPauseToExit();
-							initialTIme = DateTime.Now.Ticks;
+							initialTime = DateTime.Now.Ticks;
 							// break stops later players' input from acting in the same frame once
 							// the exit has begun.
 							break;
@@ -143,12 +143,12 @@ class PauseScreen : GameWorld
                     {
                         // 15,000,000 ticks is 1.5 s, so a Pause press within the first 1.5 s after
                         // opening, or after an exit starts, is ignored.
-                        if (initialTIme + 15000000 < DateTime.Now.Ticks)
+                        if (initialTime + 15000000 < DateTime.Now.Ticks)
                         {
                             Environment.GetAudio().MusicVolume = Environment.GetAudio().PauseMusicVolumeBackup;
                             FadingOut = true;
 							TransitionPauseToExit();
-                            initialTIme = DateTime.Now.Ticks;
+                            initialTime = DateTime.Now.Ticks;
 							break;
                         }
                     }
@@ -190,7 +190,7 @@ class PauseScreen : GameWorld
 								Environment.GetAudio().MusicVolume = Environment.GetAudio().PauseMusicVolumeBackup;
 								FadingOut = true;
 								TransitionPauseToExit();
-								initialTIme = DateTime.Now.Ticks;
+								initialTime = DateTime.Now.Ticks;
 								break;
 							}
 							if (selectionMenu.GetHighlightedIndex() == 3 &&
