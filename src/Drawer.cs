@@ -1,6 +1,6 @@
 /*
  * Maps drawing calls laid out on a 1920×1200 design grid onto the real screen, by multiplying
- * positions and scales by a per-window ratio. All state is static and shared, so Initiallize must
+ * positions and scales by a per-window ratio. All state is static and shared, so Initialize must
  * run before any other call. Each draw call first passes through StartSpriteBatch, which ends and
  * restarts the shared batch only when the target window's viewport differs from the last one
  * applied. Text gets an eight-copy contrasting outline. Lines and rectangle borders go through one
@@ -29,7 +29,7 @@ internal class Drawer
     /// Seeds _previousViewport with the full-screen viewport and applies it, so the first
     /// full-screen draw does not restart the batch.
     /// </summary>
-    public static void Initiallize(SpriteBatch spriteBatch, ContentManager content, GraphicsDevice graphics)
+    public static void Initialize(SpriteBatch spriteBatch, ContentManager content, GraphicsDevice graphics)
     {
         _spriteBatch = spriteBatch;
         _graphics = graphics;

@@ -259,7 +259,7 @@ public class Environment:Microsoft.Xna.Framework.Game
 		
 		spriteBatch = new SpriteBatch(GraphicsDevice);
 		
-		Drawer.Initiallize(spriteBatch, content, graphics.GraphicsDevice);
+		Drawer.Initialize(spriteBatch, content, graphics.GraphicsDevice);
 		TextureStatic.Load();
 		
 		audioManager.loadAllSounds(audioManager);
