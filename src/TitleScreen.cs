@@ -185,16 +185,16 @@ class TitleScreen : GameWorld
         {
             if (!player.GetController().Puppet && player.GetController().playerIndex == playerIndex) { return false; }
         }
-        foreach (Player _leavingPlayer in Environment.GetPlayers().GetPlayers())
+        foreach (Player _localPlayer in Environment.GetPlayers().GetPlayers())
         {
-            if (_leavingPlayer.isLocal())
+            if (_localPlayer.isLocal())
             {
                 Boolean _playerExists;
                 Gamer _overridingGamer;
                 _playerExists = false;
                 foreach (Player gamePlayer in Environment.GetPlayers().GetPlayers())
                 {
-                    if (!_leavingPlayer.IsBot && !gamePlayer.IsBot && _leavingPlayer.GetGamer().Gamertag.Equals(gamePlayer.GetGamer().Gamertag) && gamePlayer.GetLocalPlayerIndex() == playerIndex)
+                    if (!_localPlayer.IsBot && !gamePlayer.IsBot && _localPlayer.GetGamer().Gamertag.Equals(gamePlayer.GetGamer().Gamertag) && gamePlayer.GetLocalPlayerIndex() == playerIndex)
                     {
                         _playerExists = true;
                         break;
@@ -211,7 +211,7 @@ class TitleScreen : GameWorld
                             break;
                         }
                     }
-                    Environment.GetPlayers().AddPlayer(_overridingGamer == null ? _leavingPlayer.GetGamer() : _overridingGamer, true, playerIndex);
+                    Environment.GetPlayers().AddPlayer(_overridingGamer == null ? _localPlayer.GetGamer() : _overridingGamer, true, playerIndex);
                     return true;
                 }
             }
@@ -224,11 +224,11 @@ class TitleScreen : GameWorld
                 return true;
             }
         }
-        foreach (Gamer _signedOutPlayer in Gamer.SignedInGamers)
+        foreach (Gamer _signedInGamer in Gamer.SignedInGamers)
         {
-            if (_signedOutPlayer != null)
+            if (_signedInGamer != null)
             {
-                Environment.GetPlayers().AddPlayer(_signedOutPlayer, true, playerIndex);
+                Environment.GetPlayers().AddPlayer(_signedInGamer, true, playerIndex);
                 return true;
             }
         }
