@@ -347,7 +347,7 @@ class TitleScreen : GameWorld
                     }
                     else if (_mainMenu.GetHighlightedIndex() == 3)
                     {
-                        bool _error = false;
+                        bool _composeShown = false;
                         if (Gamer.SignedInGamers != null)
                         {
                             SignedInGamer _overridingGamer = null;
@@ -367,13 +367,13 @@ class TitleScreen : GameWorld
                                     {
                                         Guide.ShowComposeMessage(player.GetController().playerIndex, Environment.gameText.Text(Phrase.RecommendGameText), _overridingGamer.GetFriends());
                                         _mainMenu.ForceHighlighted(0);
-                                        _error = true;
+                                        _composeShown = true;
                                     }
                                 }
                                 catch { }
                             }
                         }
-                        if (!_error)
+                        if (!_composeShown)
                         {
                             _errorOffset.GoTo(Drawer.GetCenter(Environment.gameText.Text(Phrase.MessagePrivlages), 0.3f).X, 0.3f);
                             _errorIsBuyError = false;
