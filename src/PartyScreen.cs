@@ -512,17 +512,17 @@ public class PartyScreen : GameWorld
                 if (!playerAlreadyExists)
                 {
                     //Get the gamer from the controller.
-                    Gamer player = null;
+                    Gamer gamer = null;
                     foreach (SignedInGamer g in Gamer.SignedInGamers)
                     {
                         if (g.PlayerIndex == playerIndex)
                         {
-                            player = g;
+                            gamer = g;
                             break;
                         }
                     }
                     Environment.GetPlayers(false).MakeSpaceForJoiningPlayer();
-                    Environment.GetPlayers(false).AddPlayer(player != null ? player : p.GetGamer(), true, playerIndex);
+                    Environment.GetPlayers(false).AddPlayer(gamer != null ? gamer : p.GetGamer(), true, playerIndex);
                     return true;
                 }
             }
@@ -617,14 +617,14 @@ public class PartyScreen : GameWorld
                 _buttonScales[1].Value = 0.5f;
                 _buttonScales[1].GoTo(1, 0.15f);
 
-                int localLocals = 0;
+                int localPlayerCount = 0;
                 foreach (Player p2 in Environment.GetPlayers(false).GetPlayers())
                 {
                     if (p2.isLocal())
-                        localLocals++;
+                        localPlayerCount++;
                 }
 
-                if (localLocals > 1)
+                if (localPlayerCount > 1)
                 {
                     Environment.GetPlayers(false).RemovePlayer(p);
                     Environment.GetPlayers(false).SetAllNotReady();
