@@ -10,7 +10,7 @@ class StarShiner {
     private long _span;
     private float _trans;
     private int _increasing;
-    private long _x;
+    private long _counter;
     private Vector2 _pos;
     private float _scale;
     private Color _totalTrans;
@@ -19,7 +19,7 @@ class StarShiner {
     public StarShiner(Vector2 position, long span, long start, float scale) {
         _span = span;
         _trans = 0;
-        _x = start;
+        _counter = start;
         _increasing = 1;
         _previousTime = GameClock.Now;
         _pos = position;
@@ -34,16 +34,16 @@ class StarShiner {
         long t = GameClock.Now - _previousTime;
         // The counter can overshoot span by up to one frame's elapsed time before its direction
         // flips.
-        _x += t * _increasing;
-        if (_x > _span)
+        _counter += t * _increasing;
+        if (_counter > _span)
             _increasing = -1;
-        if (_x < -_span)
+        if (_counter < -_span)
             _increasing = 1;
 
-        // This is a Gaussian curve in _x: at 0 it gives 1, and at 3000000 it gives exp(-1), about
+        // This is a Gaussian curve in _counter: at 0 it gives 1, and at 3000000 it gives exp(-1), about
         // 0.37. Outside ±7000000 the brightness is forced to 0.
-        if (-7000000 < _x && _x < 7000000)
-            _trans = MathHelper.Clamp((float)Math.Exp(_x * _x / -9000000000000.0), 0, 1);
+        if (-7000000 < _counter && _counter < 7000000)
+            _trans = MathHelper.Clamp((float)Math.Exp(_counter * _counter / -9000000000000.0), 0, 1);
         else _trans = 0;
 
         _previousTime = GameClock.Now;
