@@ -512,17 +512,17 @@ public class PartyScreen : GameWorld
                 if (!playerAlreadyExists)
                 {
                     //Get the gamer from the controller.
-                    Gamer player = null;
+                    Gamer gamer = null;
                     foreach (SignedInGamer g in Gamer.SignedInGamers)
                     {
                         if (g.PlayerIndex == playerIndex)
                         {
-                            player = g;
+                            gamer = g;
                             break;
                         }
                     }
                     Environment.GetPlayers(false).MakeSpaceForJoiningPlayer();
-                    Environment.GetPlayers(false).AddPlayer(player != null ? player : p.GetGamer(), true, playerIndex);
+                    Environment.GetPlayers(false).AddPlayer(gamer != null ? gamer : p.GetGamer(), true, playerIndex);
                     return true;
                 }
             }
@@ -582,13 +582,13 @@ public class PartyScreen : GameWorld
 
                 if (!float.IsNaN(p.GetController().Contains(ActionType.BackButton)) && Environment.GetPlayers(false).GetPlayers().Count > Environment.GetPlayers(false).ToggledIndex)
                 {
-                    if (!Environment.GetPlayers(false).GetPlayers()[(int)Environment.GetPlayers(false).ToggledIndex].isLocal() ||
-                        Environment.GetPlayers(false).GetPlayers()[(int)Environment.GetPlayers(false).ToggledIndex].IsBot)
+                    if (!Environment.GetPlayers(false).GetPlayers()[Environment.GetPlayers(false).ToggledIndex].isLocal() ||
+                        Environment.GetPlayers(false).GetPlayers()[Environment.GetPlayers(false).ToggledIndex].IsBot)
                     {
-                        Environment.GetPlayers(false).RemovePlayer(Environment.GetPlayers(false).GetPlayers()[(int)Environment.GetPlayers(false).ToggledIndex]);
+                        Environment.GetPlayers(false).RemovePlayer(Environment.GetPlayers(false).GetPlayers()[Environment.GetPlayers(false).ToggledIndex]);
                         if (_nameOffsets.Length > Environment.GetPlayers(false).ToggledIndex)
                         {
-                            _nameOffsets[(int)Environment.GetPlayers(false).ToggledIndex].GoTo(-1350);
+                            _nameOffsets[Environment.GetPlayers(false).ToggledIndex].GoTo(-1350);
                         }
 
                         _buttonScales[5].Value = 0.5f;
@@ -617,14 +617,14 @@ public class PartyScreen : GameWorld
                 _buttonScales[1].Value = 0.5f;
                 _buttonScales[1].GoTo(1, 0.15f);
 
-                int localLocals = 0;
+                int localPlayerCount = 0;
                 foreach (Player p2 in Environment.GetPlayers(false).GetPlayers())
                 {
                     if (p2.isLocal())
-                        localLocals++;
+                        localPlayerCount++;
                 }
 
-                if (localLocals > 1)
+                if (localPlayerCount > 1)
                 {
                     Environment.GetPlayers(false).RemovePlayer(p);
                     Environment.GetPlayers(false).SetAllNotReady();
@@ -783,8 +783,8 @@ public class PartyScreen : GameWorld
 
         //Remove Bot Button
         if (Environment.GetPlayers(false).GetPlayers().Count > 0 &&
-            (!Environment.GetPlayers(false).GetPlayers()[(int)Environment.GetPlayers(false).ToggledIndex].IsHost() ||
-            Environment.GetPlayers(false).GetPlayers()[(int)Environment.GetPlayers(false).ToggledIndex].IsBot) &&
+            (!Environment.GetPlayers(false).GetPlayers()[Environment.GetPlayers(false).ToggledIndex].IsHost() ||
+            Environment.GetPlayers(false).GetPlayers()[Environment.GetPlayers(false).ToggledIndex].IsBot) &&
             (Environment.GetNetworkSession() == null || Environment.GetNetworkSession().IsHost))
         {
             textCol = Color.White;
@@ -796,7 +796,7 @@ public class PartyScreen : GameWorld
         Drawer.DrawControllerSymbol(WorldWindow.GetFullScreenWindow(), "#", VectorStatic.V_1245_1095, textCol, 0, Drawer.GetControllerFont().MeasureString("#") / 2,
            Vector2.One * _buttonScales[5].Value, SpriteEffects.None, 1.0f);
 
-        text = Environment.GetPlayers(false).GetPlayers().Count > 0 && Environment.GetPlayers(false).GetPlayers()[(int)Environment.GetPlayers(false).ToggledIndex].IsBot ?
+        text = Environment.GetPlayers(false).GetPlayers().Count > 0 && Environment.GetPlayers(false).GetPlayers()[Environment.GetPlayers(false).ToggledIndex].IsBot ?
             Environment.gameText.Text(Phrase.RemoveAndroid) : Environment.gameText.Text(Phrase.RemovePlayer);
 
         Drawer.DrawString(WorldWindow.GetFullScreenWindow(), text, VectorStatic.V_1305_1050, textCol, 0,
