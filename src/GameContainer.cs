@@ -59,18 +59,18 @@ public class GameContainer
         {
             // Stays true when no countdown screen is found in the list, and in that case one is
             // requested.
-            bool countDownScreenExists = true;
+            bool countDownScreenMissing = true;
             foreach (GameWorld worldBeingChecked in _games)
             {
                 //Checks if screen has already been added to container.
                 if (worldBeingChecked.gameTitle == GameTitle.CountDownScreen)
                 {
-                    countDownScreenExists = false;
+                    countDownScreenMissing = false;
                     break;
                 }
             }
             //If not, AddCountDownScreen will add it for us.
-            if (countDownScreenExists)
+            if (countDownScreenMissing)
             {
                 AddCountDownScreen();
             }
@@ -80,18 +80,18 @@ public class GameContainer
         {
             // Stays true when no game-over screen is found in the list, and in that case one is
             // added.
-            bool gameOverScreenExists = true;
+            bool gameOverScreenMissing = true;
             foreach (GameWorld worldBeingChecked in _games)
             {
                 //Checks if screen has already been added to container.
                 if (worldBeingChecked.gameTitle == GameTitle.GameOverScreen)
                 {
-                    gameOverScreenExists = false;
+                    gameOverScreenMissing = false;
                     break;
                 }
             }
             //Nop? So we add it.
-            if (gameOverScreenExists)
+            if (gameOverScreenMissing)
             {
                 _games.Add(new GameOverScreen());
             }
@@ -407,13 +407,13 @@ public class GameContainer
             }
         }
         GameTitle recentGame = GetMostRecentGameTitle();
-        bool player1Controller = false;
+        bool controllerDisconnected = false;
         // Set when any local human player's gamepad reports disconnected.
         foreach (Player p in Environment.GetPlayers(false).GetPlayers())
         {
             if (!p.IsBot && p.isLocal() && !GamePad.GetState(p.GetController().playerIndex).IsConnected)
             {
-                player1Controller = true;
+                controllerDisconnected = true;
                 break;
             }
         }
@@ -421,7 +421,7 @@ public class GameContainer
         {
             // Auto-pause also happens when the Guide is visible while the top playable game is one
             // of the four games.
-            if (player1Controller || (Guide.IsVisible && (recentGame == GameTitle.Labyrinth || recentGame == GameTitle.Annex ||
+            if (controllerDisconnected || (Guide.IsVisible && (recentGame == GameTitle.Labyrinth || recentGame == GameTitle.Annex ||
                         recentGame == GameTitle.Falldown || recentGame == GameTitle.Gravitation)))
             {
                 Pause();
