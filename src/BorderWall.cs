@@ -44,23 +44,23 @@ class BorderWall
             _bodys[3].isStatic = true;
             _geoms[3] = GeomFactory.Instance.CreateRectangleGeom(physicsSimulator, _bodys[3], tiles.GetBoundingBox().Width, 30);
 
-            int[] array1 = {12, 10, 8, 6, 4, 2, 0, 13, 26, 39, 52, 65, 78, 91};
-            int[] array2 = {12, 25, 38, 51, 64, 77, 90, 97, 96, 95, 94, 93, 92, 91};
+            int[] leftAndTopEdgeTiles = {12, 10, 8, 6, 4, 2, 0, 13, 26, 39, 52, 65, 78, 91};
+            int[] bottomAndRightEdgeTiles = {12, 25, 38, 51, 64, 77, 90, 97, 96, 95, 94, 93, 92, 91};
 
-            for (int i = 0; i < array1.Length; i++)
+            for (int i = 0; i < leftAndTopEdgeTiles.Length; i++)
             {
                 _bodys[i + 4] = BodyFactory.Instance.CreateCircleBody(physicsSimulator, tiles.GetTiles()[0].GetWidth() / 2f, 100000f);
-                _bodys[i + 4].position = new Vector2(tiles.GetTiles()[array1[i]].GetBody().position.X - 0.75f * tiles.GetTiles()[0].GetWidth(), tiles.GetTiles()[array1[i]].GetBody().position.Y - 0.4330127f * tiles.GetTiles()[0].GetWidth());
+                _bodys[i + 4].position = new Vector2(tiles.GetTiles()[leftAndTopEdgeTiles[i]].GetBody().position.X - 0.75f * tiles.GetTiles()[0].GetWidth(), tiles.GetTiles()[leftAndTopEdgeTiles[i]].GetBody().position.Y - 0.4330127f * tiles.GetTiles()[0].GetWidth());
                 _bodys[i + 4].isStatic = true;
                 _geoms[i + 4] = GeomFactory.Instance.CreateCircleGeom(physicsSimulator, _bodys[i + 4], tiles.GetTiles()[0].GetWidth() / 2f, 6, 0f);
             }
 
-            for (int i = 0; i < array2.Length; i++)
+            for (int i = 0; i < bottomAndRightEdgeTiles.Length; i++)
             {
-                _bodys[i + 4 + array1.Length] = BodyFactory.Instance.CreateCircleBody(physicsSimulator, tiles.GetTiles()[0].GetWidth() / 2f, 100000f);
-                _bodys[i + 4 + array1.Length].position = new Vector2(tiles.GetTiles()[array2[i]].GetBody().position.X + 0.75f * tiles.GetTiles()[0].GetWidth(), tiles.GetTiles()[array2[i]].GetBody().position.Y + 0.4330127f * tiles.GetTiles()[0].GetWidth());
-                _bodys[i + 4 + array1.Length].isStatic = true;
-                _geoms[i + 4 + array1.Length] = GeomFactory.Instance.CreateCircleGeom(physicsSimulator, _bodys[i + 4 + array1.Length], tiles.GetTiles()[0].GetWidth() / 2f, 6, 0f);
+                _bodys[i + 4 + leftAndTopEdgeTiles.Length] = BodyFactory.Instance.CreateCircleBody(physicsSimulator, tiles.GetTiles()[0].GetWidth() / 2f, 100000f);
+                _bodys[i + 4 + leftAndTopEdgeTiles.Length].position = new Vector2(tiles.GetTiles()[bottomAndRightEdgeTiles[i]].GetBody().position.X + 0.75f * tiles.GetTiles()[0].GetWidth(), tiles.GetTiles()[bottomAndRightEdgeTiles[i]].GetBody().position.Y + 0.4330127f * tiles.GetTiles()[0].GetWidth());
+                _bodys[i + 4 + leftAndTopEdgeTiles.Length].isStatic = true;
+                _geoms[i + 4 + leftAndTopEdgeTiles.Length] = GeomFactory.Instance.CreateCircleGeom(physicsSimulator, _bodys[i + 4 + leftAndTopEdgeTiles.Length], tiles.GetTiles()[0].GetWidth() / 2f, 6, 0f);
             }
 
             // Top left corner
