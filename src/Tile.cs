@@ -182,18 +182,18 @@ class Tile
                     // its countdown.
                     if (_player == null || !_player.IsPlayer(ball.player))
                     {
-                        bool flag = false;
+                        bool blocked = false;
                         // Any touching ball of another player blocks the capture, so a tile shared
                         // by two players keeps its current owner.
                         foreach (Ball otherBall in balls.GetBalls())
                         {
                             if (!ball.player.IsPlayer(otherBall.player) && _geom.Collide(otherBall.geom))
                             {
-                                flag = true;
+                                blocked = true;
                                 break;
                             }
                         }
-                        if (!flag)
+                        if (!blocked)
                         {
                             Environment.GetAudio().PlaySound(SoundType.TileCapture, .25f);
 
@@ -224,16 +224,16 @@ class Tile
             if (!_geom.CollisionEnabled && player != null)
             {
                 // Collisions are enabled only when no ball at all overlaps the geom.
-                bool flag = false;
+                bool occupied = false;
                 foreach (Ball ball in balls.GetBalls())
                 {
                     if (_geom.Collide(ball.geom))
                     {
-                        flag = true;
+                        occupied = true;
                         break;
                     }
                 }
-                if (!flag)
+                if (!occupied)
                 {
                     _geom.CollisionEnabled = true;
                     // Animates toward about one full turn in radians. Draw also uses this value as
