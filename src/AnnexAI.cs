@@ -27,25 +27,25 @@ class AnnexAI {
 
         _visited.Clear();
 
-        int temp = 0; // store the index of the closest tile to the ball
+        int closestTile = 0; // store the index of the closest tile to the ball
         float dist = float.MaxValue; // store the distance from the ball to the closest tile
 
-        // find the closest tile to the ball, and store the index in temp
+        // find the closest tile to the ball, and store the index in closestTile
         for(int i = 0;i<gameWorld.GetTileContainer().GetTiles().Count;i++) {
             // Squared distance ranks tiles like true distance; the strict comparison keeps the
             // lowest index on ties, and an empty list leaves 0.
             float tempdist = VectorStatic.DistanceSquared(gameWorld.GetTileContainer().GetTiles()[i].GetBody().position, bot.ball.body.position);
             if(tempdist<dist) {
                 dist = tempdist;
-                temp = i;
+                closestTile = i;
             }
         }
 
         // get the array of tiles that this tile is adjacent to
-        GetAdjacent(temp);
+        GetAdjacent(closestTile);
 
         // get the best option tile that this bot can take control of.
-        int tempBest = bestValue(temp, gameWorld, bot);
+        int tempBest = bestValue(closestTile, gameWorld, bot);
         // if the tile it chose is invalid, return the ball's position.
         if (tempBest < 0 || tempBest > 97) return bot.ball.body.position;
         // return the vector of the the tile's position.
