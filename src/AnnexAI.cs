@@ -173,7 +173,7 @@ class AnnexAI {
         _visited.Add(current); // add the current tile's index to the _visited list.
         // With limit 6, an unowned uncontested candidate contributes 6 * 2 * 100 = 1200 before the
         // walk's total is added.
-        toReturn += (float)(limit * 2 * getValue(current, world, bot) + WalkFrom(current, world, bot, limit));
+        toReturn += limit * 2 * getValue(current, world, bot) + WalkFrom(current, world, bot, limit);
         return toReturn; // return the score!
     }
 
@@ -203,7 +203,7 @@ class AnnexAI {
         }
         // Greedy, not exhaustive: only the best single neighbour is followed, and from limit 6 the
         // chosen values are weighted 6, 5, 4, 3, 2, 1, then 1 is added.
-        return (float)(limit * best + WalkFrom(tempBest, world, bot, limit - 1));
+        return limit * best + WalkFrom(tempBest, world, bot, limit - 1);
     }
 
     /// <summary>
@@ -220,7 +220,7 @@ class AnnexAI {
         }
         // Opponent tiles gain value with the owner's score and as time remaining shrinks: Score 10
         // and 4 remaining give 30 * 1000 / 5 = 6000; the + 1 avoids dividing by zero.
-        return (float)((20 + gameWorld.GetTileContainer().GetTiles()[tile].player.Score)*1000f
-            / (gameWorld.GetTileContainer().GetTiles()[tile].GetTimeRemaining() + 1f));
+        return (20 + gameWorld.GetTileContainer().GetTiles()[tile].player.Score)*1000f
+            / (gameWorld.GetTileContainer().GetTiles()[tile].GetTimeRemaining() + 1f);
     }
 }
