@@ -121,7 +121,7 @@ public class LabyrinthGameStatePacket : GameStatePacket
         List<Ball> balls = PlayerBalls(((Labyrinth)game).GetBallContainer());
         for (int i = 0; i < numberOfPlayers; i++)
         {
-            bool addA = true;
+            bool discard = true;
             if (i < balls.Count)
             {
                 if (balls[i].player != null)
@@ -131,10 +131,10 @@ public class LabyrinthGameStatePacket : GameStatePacket
                     ushort velocity = toRead.ReadUInt16();
                     balls[i].body.LinearVelocity.X = (((velocity >> 8) - 128f)) * 4f;
                     balls[i].body.LinearVelocity.Y = ((velocity & 255) - 128f) * 4f;
-                    addA = false;
+                    discard = false;
                 }
             }
-            if(addA)
+            if(discard)
             {
                 toRead.ReadInt16();
                 toRead.ReadInt16();
