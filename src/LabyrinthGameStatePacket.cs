@@ -20,7 +20,7 @@ public class LabyrinthGameStatePacket : GameStatePacket
     public override void Write(PacketWriter toAppend)
     {
         //Loading percentage
-        toAppend.Write((float)LabyrinthProgressBar.GetPercentage());
+        toAppend.Write(LabyrinthProgressBar.GetPercentage());
         toAppend.Write(((Labyrinth)game).IsDoneLoading);
 
         if (((Labyrinth)game).GetBallContainer() == null)
@@ -127,7 +127,7 @@ public class LabyrinthGameStatePacket : GameStatePacket
                 if (balls[i].player != null)
                 {
                     balls[i].body.Position = new Vector2(toRead.ReadInt16(), toRead.ReadInt16());
-                    balls[i].body.Rotation = (float)toRead.ReadByte() * (MathHelper.TwoPi / 255);
+                    balls[i].body.Rotation = toRead.ReadByte() * (MathHelper.TwoPi / 255);
                     ushort velocity = toRead.ReadUInt16();
                     balls[i].body.LinearVelocity.X = (((velocity >> 8) - 128f)) * 4f;
                     balls[i].body.LinearVelocity.Y = ((velocity & 255) - 128f) * 4f;
