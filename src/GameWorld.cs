@@ -101,7 +101,7 @@ public class GameWorld
             if (!_howToPlayOffset.Transitioning())
             {
                 _howToPlayOffset.Value = 2000f;
-                _howToPlayOffset.GoTo(howToPlayTextHeight, 30f * (float)Math.Abs(howToPlayTextHeight) / 5000f);
+                _howToPlayOffset.GoTo(howToPlayTextHeight, 30f * Math.Abs(howToPlayTextHeight) / 5000f);
             }
             _howToPlayOffset.Update();
         }
@@ -219,7 +219,7 @@ public class GameWorld
         if (!selfReset)
         {
             _howToPlayOffset = new tfloat(2000f); 
-            _howToPlayOffset.GoTo(howToPlayTextHeight, 30f * (float)Math.Abs(howToPlayTextHeight) / 5000f);
+            _howToPlayOffset.GoTo(howToPlayTextHeight, 30f * Math.Abs(howToPlayTextHeight) / 5000f);
         }
     }
 }
