@@ -568,13 +568,13 @@ using Microsoft.Xna.Framework.Graphics;
   
         public override void Draw()
         {
-            Drawer.Draw(IsDemo()?WorldWindow.GetDemoScreenWindow():WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -(float)((int)YOffset % 2084)), null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
-            Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -(float)((int)YOffset % 2084) + 2084), null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
+            Drawer.Draw(IsDemo()?WorldWindow.GetDemoScreenWindow():WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -((int)YOffset % 2084)), null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
+            Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -((int)YOffset % 2084) + 2084), null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
 
-            Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -(float)((int)_previousYOffset2 % 2084)), null, _trannsparentWall, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
-            Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -(float)((int)_previousYOffset2 % 2084) + 2084), null, _trannsparentWall, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
-            Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -(float)((int)_previousYOffset3 % 2084)), null, _trannsparentWall2, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
-            Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -(float)((int)_previousYOffset3 % 2084) + 2084), null, _trannsparentWall2, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
+            Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -((int)_previousYOffset2 % 2084)), null, _trannsparentWall, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
+            Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -((int)_previousYOffset2 % 2084) + 2084), null, _trannsparentWall, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
+            Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -((int)_previousYOffset3 % 2084)), null, _trannsparentWall2, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
+            Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -((int)_previousYOffset3 % 2084) + 2084), null, _trannsparentWall2, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
 
             _balls.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), YOffset);
 
