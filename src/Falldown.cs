@@ -85,8 +85,8 @@ using Microsoft.Xna.Framework.Graphics;
         private float _previousYOffset2;
         private float _previousYOffset3;
         public tfloat Transparency { get; set; }
-        private Color _trannsparentWall;
-        private Color _trannsparentWall2;
+        private Color _transparentWall;
+        private Color _transparentWall2;
 
         public bool ConfiguringBaseline { get; set; }
 
@@ -138,8 +138,8 @@ using Microsoft.Xna.Framework.Graphics;
             _sideWall = new SideWall(physicsSimulator,IsDemo());
             _previousPlayerCount = Environment.GetPlayers(IsDemo()).GetPlayers().Count;
             Transparency = new tfloat(0f);
-            _trannsparentWall = new Color(1f, 1f, 1f, 0.5f);
-            _trannsparentWall2 = new Color(1f, 1f, 1f, 0.3f);
+            _transparentWall = new Color(1f, 1f, 1f, 0.5f);
+            _transparentWall2 = new Color(1f, 1f, 1f, 0.3f);
 
             if (!demo)
             {
@@ -571,10 +571,10 @@ using Microsoft.Xna.Framework.Graphics;
             Drawer.Draw(IsDemo()?WorldWindow.GetDemoScreenWindow():WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -((int)YOffset % 2084)), null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
             Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -((int)YOffset % 2084) + 2084), null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
 
-            Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -((int)_previousYOffset2 % 2084)), null, _trannsparentWall, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
-            Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -((int)_previousYOffset2 % 2084) + 2084), null, _trannsparentWall, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
-            Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -((int)_previousYOffset3 % 2084)), null, _trannsparentWall2, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
-            Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -((int)_previousYOffset3 % 2084) + 2084), null, _trannsparentWall2, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
+            Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -((int)_previousYOffset2 % 2084)), null, _transparentWall, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
+            Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -((int)_previousYOffset2 % 2084) + 2084), null, _transparentWall, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
+            Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -((int)_previousYOffset3 % 2084)), null, _transparentWall2, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
+            Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -((int)_previousYOffset3 % 2084) + 2084), null, _transparentWall2, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
 
             _balls.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), YOffset);
 
