@@ -62,45 +62,45 @@ class LabyrinthWalls
         // First we check the top wall of each square.
         // Each time we do find a wall, we need to see if this wall
         // is continuous or not.
-        int length = 0;
-        // length is the coordinate where the current wall run starts, and last says whether a run
+        int wallStart = 0;
+        // wallStart is the coordinate where the current wall run starts, and wallOpen says whether a run
         // is still open. Both reset for each row because a run never continues into the next row.
-        bool last = false;
+        bool wallOpen = false;
         for (int y = 0; y < _maze.GetHeight(); y++)
         {
 
-            length = 0;
-            last = false;
+            wallStart = 0;
+            wallOpen = false;
             for (int x = 0; x < _maze.GetWidth(); x++)
             {
                 // This tells us if there's a wall here.
                 if (_maze.GetTiles()[index(x, y)].Up == null)
                 {
                     // The wall continues, so remember that it still has to be closed.
-                    last = true;
+                    wallOpen = true;
                 }
                 else
                 {
                     // We found an opening, so the wall before it ends here.
                     // Using the start of the wall, we will determine how long this
                     // wall should be.
-                    if (length != x * 230)
+                    if (wallStart != x * 230)
                     {
-                       // The platform spans edges from length to x * 230, plus 15 units beyond
-                       // each end so its corners meet the perpendicular walls. With length 0 and x
+                       // The platform spans edges from wallStart to x * 230, plus 15 units beyond
+                       // each end so its corners meet the perpendicular walls. With wallStart 0 and x
                        // 2 it is 490 long and centred at 0 + 245 - 130 = 115, covering -130 to 360
                        // over cells 0 and 1, whose edges run from -115 to 345. y * 230 - 115 puts
                        // it on the top edge of row y.
-                       _platforms.Add(new Platform(physicsSimulator, x * 230 - length + 30, 30f, new Vector2(length + (x * 230 - length + 30) / 2f - 130f, y * 230 - 115),
+                       _platforms.Add(new Platform(physicsSimulator, x * 230 - wallStart + 30, 30f, new Vector2(wallStart + (x * 230 - wallStart + 30) / 2f - 130f, y * 230 - 115),
                             0, false, 0.0f, forDemo));
                     }
-                    // When length already equals x * 230, no walled edge lies since the last
+                    // When wallStart already equals x * 230, no walled edge lies since the last
                     // opening (as with two neighbouring open cells or an opening at x 0), so no
                     // zero-length platform is made. The next run can start no earlier than the
                     // following cell.
-                    last = false;
+                    wallOpen = false;
                     // And now, we reset the distance since we just overwrote that information.
-                    length = (x + 1) * 230;
+                    wallStart = (x + 1) * 230;
 
                     // Done! Now we have walls as long as possible.
                 }
@@ -114,17 +114,17 @@ class LabyrinthWalls
             }
             // A run still open at the end of the row reaches the right edge, so the maze width
             // serves as its end instead of an opening.
-            if (last)
+            if (wallOpen)
             {
-                _platforms.Add(new Platform(physicsSimulator, _maze.GetWidth() * 230 - length + 30, 30f, new Vector2(length + (_maze.GetWidth() * 230 - length + 30) / 2f - 130f, y * 230 - 115),
+                _platforms.Add(new Platform(physicsSimulator, _maze.GetWidth() * 230 - wallStart + 30, 30f, new Vector2(wallStart + (_maze.GetWidth() * 230 - wallStart + 30) / 2f - 130f, y * 230 - 115),
                             0, false, 0.0f, forDemo));
             }
 
         }
 
         // Bottom walls
-        length = 0;
-        last = false;
+        wallStart = 0;
+        wallOpen = false;
         // Each interior row's bottom edge is the next row's top edge, already handled above, so
         // only the last row's Down links are checked, with walls placed at H * 230 - 115.
         for (int x = 0; x < _maze.GetWidth(); x++)
@@ -133,21 +133,21 @@ class LabyrinthWalls
                 if (_maze.GetTiles()[index(x, _maze.GetHeight() - 1)].Down == null)
                 {
                     // The wall continues, so remember that it still has to be closed.
-                    last = true;
+                    wallOpen = true;
                 }
                 else
                 {
                     // We found an opening, so the wall before it ends here.
                     // Using the start of the wall, we will determine how long this
                     // wall should be.
-                    if (length != x * 230)
+                    if (wallStart != x * 230)
                     {
-                       _platforms.Add( new Platform(physicsSimulator, x * 230 - length + 30, 30f, new Vector2(length + (x * 230 - length + 30) / 2f - 130f, _maze.GetHeight() * 230 - 115),
+                       _platforms.Add( new Platform(physicsSimulator, x * 230 - wallStart + 30, 30f, new Vector2(wallStart + (x * 230 - wallStart + 30) / 2f - 130f, _maze.GetHeight() * 230 - 115),
                             0, false, 0.0f, forDemo));
                     }
-                    last = false;
+                    wallOpen = false;
                     // And now, we reset the distance since we just overwrote that information.
-                    length = (x + 1) * 230;
+                    wallStart = (x + 1) * 230;
 
                     // Done! Now we have walls as long as possible.
                 }
@@ -155,45 +155,45 @@ class LabyrinthWalls
                 if (Labyrinth.IsBeingKilled && !forDemo)
                     return;
         }
-        if(last)
+        if(wallOpen)
         {
-                _platforms.Add( new Platform(physicsSimulator,  _maze.GetWidth() * 230 - length + 30, 30f, new Vector2(length + (_maze.GetWidth() * 230 - length + 30) / 2f - 130f, _maze.GetHeight() * 230 - 115),
+                _platforms.Add( new Platform(physicsSimulator,  _maze.GetWidth() * 230 - wallStart + 30, 30f, new Vector2(wallStart + (_maze.GetWidth() * 230 - wallStart + 30) / 2f - 130f, _maze.GetHeight() * 230 - 115),
                             0, false, 0.0f, forDemo));
         }
 
 
             // Left walls
-            length = 0;
-            last = false;
+            wallStart = 0;
+            wallOpen = false;
 
         // Vertical walls repeat the top-wall pass with x and y swapped. Each column is scanned top
         // to bottom on Left links, the fixed 30 moves to the first size argument, and walls sit at
         // x * 230 - 115, the left edge of column x.
         for (int x = 0; x < _maze.GetWidth(); x++)
         {
-            length = 0;
-            last = false;
+            wallStart = 0;
+            wallOpen = false;
             for (int y = 0; y < _maze.GetHeight(); y++)
             {
                 // This tells us if there's a wall here.
                 if (_maze.GetTiles()[index(x, y)].Left == null)
                 {
                     // The wall continues, so remember that it still has to be closed.
-                    last = true;
+                    wallOpen = true;
                 }
                 else
                 {
                     // We found an opening, so the wall before it ends here.
                     // Using the start of the wall, we will determine how long this
                     // wall should be.
-                    if (length != y * 230)
+                    if (wallStart != y * 230)
                     {
-                        _platforms.Add(new Platform(physicsSimulator, 30f, y * 230 - length + 30, new Vector2(x * 230 - 115, length + (y * 230 - length + 30) / 2f - 130f),
+                        _platforms.Add(new Platform(physicsSimulator, 30f, y * 230 - wallStart + 30, new Vector2(x * 230 - 115, wallStart + (y * 230 - wallStart + 30) / 2f - 130f),
                         0, false, 0.0f, forDemo));
                     }
-                    last = false;
+                    wallOpen = false;
                     // And now, we reset the distance since we just overwrote that information.
-                    length = (y + 1) * 230;
+                    wallStart = (y + 1) * 230;
 
                     // Done! Now we have walls as long as possible.
                 }
@@ -201,9 +201,9 @@ class LabyrinthWalls
                 if (Labyrinth.IsBeingKilled && !forDemo)
                     return;
             }
-            if (last)
+            if (wallOpen)
             {
-                _platforms.Add(new Platform(physicsSimulator, 30f, _maze.GetHeight() * 230 - length + 30, new Vector2(x * 230 - 115, length + (_maze.GetHeight() * 230 - length + 30) / 2f - 130f),
+                _platforms.Add(new Platform(physicsSimulator, 30f, _maze.GetHeight() * 230 - wallStart + 30, new Vector2(x * 230 - 115, wallStart + (_maze.GetHeight() * 230 - wallStart + 30) / 2f - 130f),
                 0, false, 0.0f, forDemo));
             }
 
@@ -211,8 +211,8 @@ class LabyrinthWalls
         }
 
         // Right walls
-        length = 0;
-        last = false;
+        wallStart = 0;
+        wallOpen = false;
         // As with the bottom pass, interior right edges are the next column's left edges, so only
         // the last column is checked, at W * 230 - 115.
         for (int y = 0; y < _maze.GetHeight(); y++)
@@ -221,21 +221,21 @@ class LabyrinthWalls
             if (_maze.GetTiles()[index(_maze.GetWidth() - 1, y)].Right == null)
             {
                 // The wall continues, so remember that it still has to be closed.
-                last = true;
+                wallOpen = true;
             }
             else
             {
                 // We found an opening, so the wall before it ends here.
                 // Using the start of the wall, we will determine how long this
                 // wall should be.
-                if (length != y * 230)
+                if (wallStart != y * 230)
                 {
-                    _platforms.Add(new Platform(physicsSimulator, 30f, y * 230 - length + 30, new Vector2(_maze.GetWidth() * 230 - 115, length + (y * 230 - length + 30) / 2f - 130f),
+                    _platforms.Add(new Platform(physicsSimulator, 30f, y * 230 - wallStart + 30, new Vector2(_maze.GetWidth() * 230 - 115, wallStart + (y * 230 - wallStart + 30) / 2f - 130f),
                     0, false, 0.0f, forDemo));
                 }
-                last = false;
+                wallOpen = false;
                 // And now, we reset the distance since we just overwrote that information.
-                length = (y + 1) * 230;
+                wallStart = (y + 1) * 230;
 
                 // Done! Now we have walls as long as possible.
             }
@@ -243,9 +243,9 @@ class LabyrinthWalls
             if (Labyrinth.IsBeingKilled && !forDemo)
                 return;
         }
-        if (last)
+        if (wallOpen)
         {
-                        _platforms.Add(new Platform(physicsSimulator, 30f, _maze.GetHeight() * 230 - length + 30, new Vector2(_maze.GetWidth() * 230 - 115, length + (_maze.GetHeight() * 230 - length + 30) / 2f - 130f),
+                        _platforms.Add(new Platform(physicsSimulator, 30f, _maze.GetHeight() * 230 - wallStart + 30, new Vector2(_maze.GetWidth() * 230 - 115, wallStart + (_maze.GetHeight() * 230 - wallStart + 30) / 2f - 130f),
                             0, false, 0.0f, forDemo));
         }
 
