@@ -50,8 +50,6 @@ public class Platform
     public Platform (PhysicsSimulator physicsSim, float width, float height, Vector2 location, float rotation,
                      bool flipped, float rectangleOffset, bool forDemo)
     {
-        Vertices vertices = new Vertices();
-
         // Set up body geometry
 		_body = BodyFactory.Instance.CreateRectangleBody(physicsSim, width, height, float.MaxValue); 
 		_body.position = location;
