@@ -120,19 +120,19 @@ public class BallContainer
     /// <summary>
     /// Applies only to the balls held now; a ball added later keeps its own value.
     /// </summary>
-    internal void SetDrag(float p)
+    internal void SetDrag(float drag)
     {
         foreach (Ball ball in _balls)
         {
-            ball.body.LinearDragCoefficient = p;
+            ball.body.LinearDragCoefficient = drag;
         }
     }
 
-    internal void SetFriction(float p)
+    internal void SetFriction(float friction)
     {
         foreach (Ball ball in _balls)
         {
-            ball.geom.FrictionCoefficient = p;
+            ball.geom.FrictionCoefficient = friction;
         }
     }
 }
