@@ -38,7 +38,7 @@ class GravitationBall : Ball
         }
     }
 
-    public void DrawBall(WorldWindow worldWindow, Rectangle _ballField) //draws ball
+    public void DrawBall(WorldWindow worldWindow, Rectangle ballField) //draws ball
     {
         if (Alive)
         {
@@ -47,8 +47,8 @@ class GravitationBall : Ball
                 for (int j = -1; j <= 1; j++)
                 {
                     #region Offset
-                    _currentOffset.X = k * _ballField.Width;
-                    _currentOffset.Y = j * _ballField.Height;
+                    _currentOffset.X = k * ballField.Width;
+                    _currentOffset.Y = j * ballField.Height;
                     #endregion
 
                     for (int i = 0; i < positions.Length; i++)
