@@ -21,31 +21,31 @@ internal class GravitationGameStatePacket : GameStatePacket
     public override void Write(PacketWriter toAppend)
     {
         toAppend.Write((game as Gravitation).GetScoreTransparency().Value);
-        uint temp;
-        ushort temp2;
+        uint positionWord;
+        ushort velocityWord;
 
         foreach (GravitationBall ball in ((Gravitation)game).GetBallContainer().GetBalls())
         {
             if (ball.player != null)
             {
-                temp = 0;
+                positionWord = 0;
                 // Both coordinates must stay within 0-4095 to keep the fields apart. For example,
                 // X 100 and Y 50 pack as 100 << 20 | 50 << 8, and Read masks them back as whole
                 // numbers, dropping fractions.
-                temp |= (uint)ball.body.position.X << 20; //Write out FP X-position as a 12bit integer. (Range 0-4095)
-                temp |= (uint)ball.body.position.Y << 8; //Write out FP Y-position as a 12bit integer. (Range 0-4095)
+                positionWord |= (uint)ball.body.position.X << 20; //Write out FP X-position as a 12bit integer. (Range 0-4095)
+                positionWord |= (uint)ball.body.position.Y << 8; //Write out FP Y-position as a 12bit integer. (Range 0-4095)
                 // Rotation π/2 becomes 63.75, truncated to 63, and reads back as 63·π/127.5 ≈
                 // 1.552 rad.
-                temp |= (uint)(ball.body.rotation * (127.5f/(float)Math.PI)) & 0xFF; //Write out rotation in a range from 0-255. (127.5/PI) is used to bring the Radian range into a 255 integer.
-                toAppend.Write(temp);
+                positionWord |= (uint)(ball.body.rotation * (127.5f/(float)Math.PI)) & 0xFF; //Write out rotation in a range from 0-255. (127.5/PI) is used to bring the Radian range into a 255 integer.
+                toAppend.Write(positionWord);
 
-                temp2 = 0;
+                velocityWord = 0;
                 // Velocity is stored as v/4 + 128 clamped to a byte. For example, -40 gives 118
                 // and reads back as -40, while 10 gives 130 and reads back as 8. The decoded range
                 // is -512 to 508.
-                temp2 |= (ushort)((ushort)MathHelper.Clamp((ball.body.LinearVelocity.X / 4f + 128f), 0, 255) << 8); //Write out X velocity from -512 to 512 FP/Frame, classed here as an 8-bit integer.
-                temp2 |= (ushort)(MathHelper.Clamp((ball.body.LinearVelocity.Y / 4f + 128), 0, 255)); //Write out Y velocity from -512 to 512 FP/Frame, classed here as an 8-bit integer.
-                toAppend.Write(temp2);
+                velocityWord |= (ushort)((ushort)MathHelper.Clamp((ball.body.LinearVelocity.X / 4f + 128f), 0, 255) << 8); //Write out X velocity from -512 to 512 FP/Frame, classed here as an 8-bit integer.
+                velocityWord |= (ushort)(MathHelper.Clamp((ball.body.LinearVelocity.Y / 4f + 128), 0, 255)); //Write out Y velocity from -512 to 512 FP/Frame, classed here as an 8-bit integer.
+                toAppend.Write(velocityWord);
 
                 // Only balls with a player carry this flag, which lets Read kill or respawn them.
                 toAppend.Write(ball.Alive);
@@ -60,16 +60,16 @@ internal class GravitationGameStatePacket : GameStatePacket
         {
             if(ball.player == null)
             {
-                temp = 0;
-                temp |= (uint)ball.body.position.X << 20; //Write out FP X-position as a 12bit integer. (Range 0-4095)
-                temp |= (uint)ball.body.position.Y << 8; //Write out FP Y-position as a 12bit integer. (Range 0-4095)
-                temp |= (uint)(ball.body.rotation * (127.5f/(float)Math.PI)) & 0xFF; //Write out rotation in a range from 0-255. (127.5/PI) is used to bring the Radian range into a 255 integer.
-                toAppend.Write(temp);
+                positionWord = 0;
+                positionWord |= (uint)ball.body.position.X << 20; //Write out FP X-position as a 12bit integer. (Range 0-4095)
+                positionWord |= (uint)ball.body.position.Y << 8; //Write out FP Y-position as a 12bit integer. (Range 0-4095)
+                positionWord |= (uint)(ball.body.rotation * (127.5f/(float)Math.PI)) & 0xFF; //Write out rotation in a range from 0-255. (127.5/PI) is used to bring the Radian range into a 255 integer.
+                toAppend.Write(positionWord);
 
-                temp2 = 0;
-                temp2 |= (ushort)((ushort)MathHelper.Clamp((ball.body.LinearVelocity.X / 4f + 128f), 0, 255) << 8); //Write out X velocity from -512 to 512 FP/Frame, classed here as an 8-bit integer.
-                temp2 |= (ushort)(MathHelper.Clamp((ball.body.LinearVelocity.Y / 4f + 128), 0, 255)); //Write out Y velocity from -512 to 512 FP/Frame, classed here as an 8-bit integer.
-                toAppend.Write(temp2);
+                velocityWord = 0;
+                velocityWord |= (ushort)((ushort)MathHelper.Clamp((ball.body.LinearVelocity.X / 4f + 128f), 0, 255) << 8); //Write out X velocity from -512 to 512 FP/Frame, classed here as an 8-bit integer.
+                velocityWord |= (ushort)(MathHelper.Clamp((ball.body.LinearVelocity.Y / 4f + 128), 0, 255)); //Write out Y velocity from -512 to 512 FP/Frame, classed here as an 8-bit integer.
+                toAppend.Write(velocityWord);
             }
         }
     }
@@ -80,13 +80,13 @@ internal class GravitationGameStatePacket : GameStatePacket
     {
         // Setting both the value and the target leaves the transition at rest, so the received
         // transparency shows at once instead of easing.
-        float score = toRead.ReadSingle();
-        (game as Gravitation).GetScoreTransparency().Value = score;
-        (game as Gravitation).GetScoreTransparency().GoTo(score);
+        float transparency = toRead.ReadSingle();
+        (game as Gravitation).GetScoreTransparency().Value = transparency;
+        (game as Gravitation).GetScoreTransparency().GoTo(transparency);
 
         int k;
-        uint temp;
-        ushort temp2;
+        uint positionWord;
+        ushort velocityWord;
         
         bool alive;
 
@@ -94,13 +94,13 @@ internal class GravitationGameStatePacket : GameStatePacket
         {
             if ((game as Gravitation).GetBallContainer().GetBalls()[k].player != null)
             {
-                temp = toRead.ReadUInt32();
-                (game as Gravitation).GetBallContainer().GetBalls()[k].body.Position = new Vector2((float)((temp & 0xFFF00000) >> 20), (float)((temp & 0xFFF00) >> 8));
-                (game as Gravitation).GetBallContainer().GetBalls()[k].body.Rotation = (float)(temp & 0xFF) * (float)Math.PI / 127.5f;
+                positionWord = toRead.ReadUInt32();
+                (game as Gravitation).GetBallContainer().GetBalls()[k].body.Position = new Vector2((float)((positionWord & 0xFFF00000) >> 20), (float)((positionWord & 0xFFF00) >> 8));
+                (game as Gravitation).GetBallContainer().GetBalls()[k].body.Rotation = (float)(positionWord & 0xFF) * (float)Math.PI / 127.5f;
 
-                temp2 = toRead.ReadUInt16();
-                (game as Gravitation).GetBallContainer().GetBalls()[k].body.LinearVelocity.X = (float)((temp2 >> 8) - 128) * 4;
-                (game as Gravitation).GetBallContainer().GetBalls()[k].body.LinearVelocity.Y = (float)((temp2 & 0xFF) - 128) * 4;
+                velocityWord = toRead.ReadUInt16();
+                (game as Gravitation).GetBallContainer().GetBalls()[k].body.LinearVelocity.X = (float)((velocityWord >> 8) - 128) * 4;
+                (game as Gravitation).GetBallContainer().GetBalls()[k].body.LinearVelocity.Y = (float)((velocityWord & 0xFF) - 128) * 4;
 
                 alive = toRead.ReadBoolean();
                 // Kill or Respawn runs only when the host's flag differs from the local one, not
@@ -146,13 +146,13 @@ internal class GravitationGameStatePacket : GameStatePacket
         {
             if((game as Gravitation).GetBallContainer().GetBalls()[j].player == null)
             {    
-                temp = toRead.ReadUInt32();
-                (game as Gravitation).GetBallContainer().GetBalls()[j].body.Position = new Vector2((float)((temp & 0xFFF00000) >> 20), (float)((temp & 0xFFF00) >> 8));
-                (game as Gravitation).GetBallContainer().GetBalls()[j].body.Rotation = (float)(temp & 0xFF) * (float)Math.PI / 127.5f;
+                positionWord = toRead.ReadUInt32();
+                (game as Gravitation).GetBallContainer().GetBalls()[j].body.Position = new Vector2((float)((positionWord & 0xFFF00000) >> 20), (float)((positionWord & 0xFFF00) >> 8));
+                (game as Gravitation).GetBallContainer().GetBalls()[j].body.Rotation = (float)(positionWord & 0xFF) * (float)Math.PI / 127.5f;
 
-                temp2 = toRead.ReadUInt16();
-                (game as Gravitation).GetBallContainer().GetBalls()[j].body.LinearVelocity.X = (float)((temp2 >> 8) - 128) * 4;
-                (game as Gravitation).GetBallContainer().GetBalls()[j].body.LinearVelocity.Y = (float)((temp2 & 0xFF) - 128) * 4;
+                velocityWord = toRead.ReadUInt16();
+                (game as Gravitation).GetBallContainer().GetBalls()[j].body.LinearVelocity.X = (float)((velocityWord >> 8) - 128) * 4;
+                (game as Gravitation).GetBallContainer().GetBalls()[j].body.LinearVelocity.Y = (float)((velocityWord & 0xFF) - 128) * 4;
 
                 n++;
             }
