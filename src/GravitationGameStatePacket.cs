@@ -95,12 +95,12 @@ internal class GravitationGameStatePacket : GameStatePacket
             if ((game as Gravitation).GetBallContainer().GetBalls()[k].player != null)
             {
                 positionWord = toRead.ReadUInt32();
-                (game as Gravitation).GetBallContainer().GetBalls()[k].body.Position = new Vector2((float)((positionWord & 0xFFF00000) >> 20), (float)((positionWord & 0xFFF00) >> 8));
-                (game as Gravitation).GetBallContainer().GetBalls()[k].body.Rotation = (float)(positionWord & 0xFF) * (float)Math.PI / 127.5f;
+                (game as Gravitation).GetBallContainer().GetBalls()[k].body.Position = new Vector2((positionWord & 0xFFF00000) >> 20, (positionWord & 0xFFF00) >> 8);
+                (game as Gravitation).GetBallContainer().GetBalls()[k].body.Rotation = (positionWord & 0xFF) * (float)Math.PI / 127.5f;
 
                 velocityWord = toRead.ReadUInt16();
-                (game as Gravitation).GetBallContainer().GetBalls()[k].body.LinearVelocity.X = (float)((velocityWord >> 8) - 128) * 4;
-                (game as Gravitation).GetBallContainer().GetBalls()[k].body.LinearVelocity.Y = (float)((velocityWord & 0xFF) - 128) * 4;
+                (game as Gravitation).GetBallContainer().GetBalls()[k].body.LinearVelocity.X = ((velocityWord >> 8) - 128) * 4;
+                (game as Gravitation).GetBallContainer().GetBalls()[k].body.LinearVelocity.Y = ((velocityWord & 0xFF) - 128) * 4;
 
                 alive = toRead.ReadBoolean();
                 // Kill or Respawn runs only when the host's flag differs from the local one, not
@@ -147,12 +147,12 @@ internal class GravitationGameStatePacket : GameStatePacket
             if((game as Gravitation).GetBallContainer().GetBalls()[j].player == null)
             {    
                 positionWord = toRead.ReadUInt32();
-                (game as Gravitation).GetBallContainer().GetBalls()[j].body.Position = new Vector2((float)((positionWord & 0xFFF00000) >> 20), (float)((positionWord & 0xFFF00) >> 8));
-                (game as Gravitation).GetBallContainer().GetBalls()[j].body.Rotation = (float)(positionWord & 0xFF) * (float)Math.PI / 127.5f;
+                (game as Gravitation).GetBallContainer().GetBalls()[j].body.Position = new Vector2((positionWord & 0xFFF00000) >> 20, (positionWord & 0xFFF00) >> 8);
+                (game as Gravitation).GetBallContainer().GetBalls()[j].body.Rotation = (positionWord & 0xFF) * (float)Math.PI / 127.5f;
 
                 velocityWord = toRead.ReadUInt16();
-                (game as Gravitation).GetBallContainer().GetBalls()[j].body.LinearVelocity.X = (float)((velocityWord >> 8) - 128) * 4;
-                (game as Gravitation).GetBallContainer().GetBalls()[j].body.LinearVelocity.Y = (float)((velocityWord & 0xFF) - 128) * 4;
+                (game as Gravitation).GetBallContainer().GetBalls()[j].body.LinearVelocity.X = ((velocityWord >> 8) - 128) * 4;
+                (game as Gravitation).GetBallContainer().GetBalls()[j].body.LinearVelocity.Y = ((velocityWord & 0xFF) - 128) * 4;
 
                 n++;
             }
