@@ -295,7 +295,7 @@ public class Labyrinth : GameWorld
                 break;
             }
      
-            physicsSimulator.Update(.0166666677f);
+            physicsSimulator.Update(1f / 60f);
             
             if (IsDoneLoading)
             {
