@@ -233,17 +233,17 @@ using Microsoft.Xna.Framework.Graphics;
         {
             foreach (Player p in Environment.GetPlayers(IsDemo()).GetPlayers())
             {
-                bool valid = false;
+                bool taken = false;
                 foreach (Ball o in _balls.GetBalls())
                 {
 
                     if (o != null && o.player != null && !o.Equals(b) && o.player.IsPlayer(p))
                     {
-                        valid = true;
+                        taken = true;
                         break;
                     }
                 }
-                if (!valid)
+                if (!taken)
                 {
                     b.player = p;
                     break;
