@@ -372,20 +372,20 @@ using Microsoft.Xna.Framework.Graphics;
                     b.body.LinearVelocity = Vector2.Zero;
                 }
             }
-            Ball temp = null;
+            Ball overlapping = null;
             foreach (Ball b in _balls.GetBalls())
             {
                 foreach (Ball o in _balls.GetBalls())
                 {
                     if (!b.Equals(o) && VectorStatic.DistanceSquared(b.body.position, o.body.position) < 20f)
                     {
-                        temp = o;
+                        overlapping = o;
                     }
                 }
             }
-            if (temp != null)
+            if (overlapping != null)
             {
-                temp.Kill();
+                overlapping.Kill();
             }
         }
 
@@ -422,12 +422,12 @@ using Microsoft.Xna.Framework.Graphics;
                 if (!_respawning)
                 {
                     int aliveCount = 0;
-                    Ball temp = null;
+                    Ball survivor = null;
                     foreach (Ball b in _balls.GetBalls())
                     {
                         if (b.Alive)
                         {
-                            temp = b;
+                            survivor = b;
                             aliveCount++;
                         }
                     }
@@ -439,11 +439,11 @@ using Microsoft.Xna.Framework.Graphics;
                             _platforms.Update(physicsSimulator, random, YOffset);
                             ConfiguringBaseline = true;
                         }
-                        if (aliveCount == 0 || temp == null || temp.body.position.Y + 200 > _platforms.GetBaselinePosition())
+                        if (aliveCount == 0 || survivor == null || survivor.body.position.Y + 200 > _platforms.GetBaselinePosition())
                         {
-                            if (temp != null && temp.player != null)
+                            if (survivor != null && survivor.player != null)
                             {
-                                temp.player.Score+=1;
+                                survivor.player.Score+=1;
                             }
 
                             _respawning = true;
@@ -476,9 +476,9 @@ using Microsoft.Xna.Framework.Graphics;
                                     b.Respawn(physicsSimulator);
                                     if (index < xCoords.Length)
                                     {
-                                        if (temp != null)
+                                        if (survivor != null)
                                         {
-                                            b.body.Position = new Vector2(xCoords[index++], temp.body.position.Y - 400f);
+                                            b.body.Position = new Vector2(xCoords[index++], survivor.body.position.Y - 400f);
                                         }
                                         else
                                         {
