@@ -102,11 +102,11 @@ public class Labyrinth : GameWorld
     {
         if (_previousPlayerCount > Environment.GetPlayers(IsDemo()).GetPlayers().Count)
         {
-            bool playerFound = false;
+            bool removed = false;
 
             do
             {
-                playerFound = false;
+                removed = false;
 
                 foreach (Ball b in _balls.GetBalls())
                     if (b.player == null ||
@@ -117,10 +117,10 @@ public class Labyrinth : GameWorld
                         {
                             _balls.Remove(b, physicsSimulator);
 
-                            playerFound = true;
+                            removed = true;
                             break;
                         }
-            } while (playerFound);
+            } while (removed);
         }
 
         _previousPlayerCount = Environment.GetPlayers(IsDemo()).GetPlayers().Count;
