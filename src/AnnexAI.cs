@@ -27,25 +27,25 @@ class AnnexAI {
 
         _visited.Clear();
 
-        int temp = 0; // store the index of the closest tile to the ball
+        int closestTile = 0; // store the index of the closest tile to the ball
         float dist = float.MaxValue; // store the distance from the ball to the closest tile
 
-        // find the closest tile to the ball, and store the index in temp
+        // find the closest tile to the ball, and store the index in closestTile
         for(int i = 0;i<gameWorld.GetTileContainer().GetTiles().Count;i++) {
             // Squared distance ranks tiles like true distance; the strict comparison keeps the
             // lowest index on ties, and an empty list leaves 0.
             float tempdist = VectorStatic.DistanceSquared(gameWorld.GetTileContainer().GetTiles()[i].GetBody().position, bot.ball.body.position);
             if(tempdist<dist) {
                 dist = tempdist;
-                temp = i;
+                closestTile = i;
             }
         }
 
         // get the array of tiles that this tile is adjacent to
-        GetAdjacent(temp);
+        GetAdjacent(closestTile);
 
         // get the best option tile that this bot can take control of.
-        int tempBest = bestValue(temp, gameWorld, bot);
+        int tempBest = bestValue(closestTile, gameWorld, bot);
         // if the tile it chose is invalid, return the ball's position.
         if (tempBest < 0 || tempBest > 97) return bot.ball.body.position;
         // return the vector of the the tile's position.
@@ -173,7 +173,7 @@ class AnnexAI {
         _visited.Add(current); // add the current tile's index to the _visited list.
         // With limit 6, an unowned uncontested candidate contributes 6 * 2 * 100 = 1200 before the
         // walk's total is added.
-        toReturn += (float)(limit * 2 * getValue(current, world, bot) + WalkFrom(current, world, bot, limit));
+        toReturn += limit * 2 * getValue(current, world, bot) + WalkFrom(current, world, bot, limit);
         return toReturn; // return the score!
     }
 
@@ -203,7 +203,7 @@ class AnnexAI {
         }
         // Greedy, not exhaustive: only the best single neighbour is followed, and from limit 6 the
         // chosen values are weighted 6, 5, 4, 3, 2, 1, then 1 is added.
-        return (float)(limit * best + WalkFrom(tempBest, world, bot, limit - 1));
+        return limit * best + WalkFrom(tempBest, world, bot, limit - 1);
     }
 
     /// <summary>
@@ -220,7 +220,7 @@ class AnnexAI {
         }
         // Opponent tiles gain value with the owner's score and as time remaining shrinks: Score 10
         // and 4 remaining give 30 * 1000 / 5 = 6000; the + 1 avoids dividing by zero.
-        return (float)((20 + gameWorld.GetTileContainer().GetTiles()[tile].player.Score)*1000f
-            / (gameWorld.GetTileContainer().GetTiles()[tile].GetTimeRemaining() + 1f));
+        return (20 + gameWorld.GetTileContainer().GetTiles()[tile].player.Score)*1000f
+            / (gameWorld.GetTileContainer().GetTiles()[tile].GetTimeRemaining() + 1f);
     }
 }

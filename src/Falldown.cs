@@ -85,8 +85,8 @@ using Microsoft.Xna.Framework.Graphics;
         private float _previousYOffset2;
         private float _previousYOffset3;
         public tfloat Transparency { get; set; }
-        private Color _trannsparentWall;
-        private Color _trannsparentWall2;
+        private Color _transparentWall;
+        private Color _transparentWall2;
 
         public bool ConfiguringBaseline { get; set; }
 
@@ -138,8 +138,8 @@ using Microsoft.Xna.Framework.Graphics;
             _sideWall = new SideWall(physicsSimulator,IsDemo());
             _previousPlayerCount = Environment.GetPlayers(IsDemo()).GetPlayers().Count;
             Transparency = new tfloat(0f);
-            _trannsparentWall = new Color(1f, 1f, 1f, 0.5f);
-            _trannsparentWall2 = new Color(1f, 1f, 1f, 0.3f);
+            _transparentWall = new Color(1f, 1f, 1f, 0.5f);
+            _transparentWall2 = new Color(1f, 1f, 1f, 0.3f);
 
             if (!demo)
             {
@@ -306,17 +306,17 @@ using Microsoft.Xna.Framework.Graphics;
         {
             foreach (Player p in Environment.GetPlayers(IsDemo()).GetPlayers())
             {
-                bool valid = false;
+                bool taken = false;
                 foreach (Ball o in _balls.GetBalls())
                 {
 
                     if (o != null && o.player != null && !o.Equals(b) && o.player.IsPlayer(p))
                     {
-                        valid = true;
+                        taken = true;
                         break;
                     }
                 }
-                if (!valid)
+                if (!taken)
                 {
                     b.player = p;
                     break;
@@ -372,20 +372,20 @@ using Microsoft.Xna.Framework.Graphics;
                     b.body.LinearVelocity = Vector2.Zero;
                 }
             }
-            Ball temp = null;
+            Ball overlapping = null;
             foreach (Ball b in _balls.GetBalls())
             {
                 foreach (Ball o in _balls.GetBalls())
                 {
                     if (!b.Equals(o) && VectorStatic.DistanceSquared(b.body.position, o.body.position) < 20f)
                     {
-                        temp = o;
+                        overlapping = o;
                     }
                 }
             }
-            if (temp != null)
+            if (overlapping != null)
             {
-                temp.Kill();
+                overlapping.Kill();
             }
         }
 
@@ -422,12 +422,12 @@ using Microsoft.Xna.Framework.Graphics;
                 if (!_respawning)
                 {
                     int aliveCount = 0;
-                    Ball temp = null;
+                    Ball survivor = null;
                     foreach (Ball b in _balls.GetBalls())
                     {
                         if (b.Alive)
                         {
-                            temp = b;
+                            survivor = b;
                             aliveCount++;
                         }
                     }
@@ -439,11 +439,11 @@ using Microsoft.Xna.Framework.Graphics;
                             _platforms.Update(physicsSimulator, random, YOffset);
                             ConfiguringBaseline = true;
                         }
-                        if (aliveCount == 0 || temp == null || temp.body.position.Y + 200 > _platforms.GetBaselinePosition())
+                        if (aliveCount == 0 || survivor == null || survivor.body.position.Y + 200 > _platforms.GetBaselinePosition())
                         {
-                            if (temp != null && temp.player != null)
+                            if (survivor != null && survivor.player != null)
                             {
-                                temp.player.Score+=1;
+                                survivor.player.Score+=1;
                             }
 
                             _respawning = true;
@@ -476,9 +476,9 @@ using Microsoft.Xna.Framework.Graphics;
                                     b.Respawn(physicsSimulator);
                                     if (index < xCoords.Length)
                                     {
-                                        if (temp != null)
+                                        if (survivor != null)
                                         {
-                                            b.body.Position = new Vector2(xCoords[index++], temp.body.position.Y - 400f);
+                                            b.body.Position = new Vector2(xCoords[index++], survivor.body.position.Y - 400f);
                                         }
                                         else
                                         {
@@ -568,13 +568,13 @@ using Microsoft.Xna.Framework.Graphics;
   
         public override void Draw()
         {
-            Drawer.Draw(IsDemo()?WorldWindow.GetDemoScreenWindow():WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -(float)((int)YOffset % 2084)), null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
-            Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -(float)((int)YOffset % 2084) + 2084), null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
+            Drawer.Draw(IsDemo()?WorldWindow.GetDemoScreenWindow():WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -((int)YOffset % 2084)), null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
+            Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -((int)YOffset % 2084) + 2084), null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
 
-            Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -(float)((int)_previousYOffset2 % 2084)), null, _trannsparentWall, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
-            Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -(float)((int)_previousYOffset2 % 2084) + 2084), null, _trannsparentWall, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
-            Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -(float)((int)_previousYOffset3 % 2084)), null, _trannsparentWall2, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
-            Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -(float)((int)_previousYOffset3 % 2084) + 2084), null, _trannsparentWall2, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
+            Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -((int)_previousYOffset2 % 2084)), null, _transparentWall, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
+            Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -((int)_previousYOffset2 % 2084) + 2084), null, _transparentWall, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
+            Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -((int)_previousYOffset3 % 2084)), null, _transparentWall2, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
+            Drawer.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), TextureStatic.Get(ImageType.FalldownBackground), new Vector2(0f, -((int)_previousYOffset3 % 2084) + 2084), null, _transparentWall2, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
 
             _balls.Draw(IsDemo() ? WorldWindow.GetDemoScreenWindow() : WorldWindow.GetFullScreenWindow(), YOffset);
 
