@@ -664,7 +664,7 @@ public class Environment:Microsoft.Xna.Framework.Game
 				
 				
 				// Session gamers and players are paired by position: gamer g gets player g as its
-				// Tag. Gamers beyond the players get theirs from GamerJoinedEventHandler.
+				// Tag. Remote gamers get theirs from GamerJoinedEventHandler.
 				for(int g = 0; g < networkSession.AllGamers.Count && g < players.GetPlayers().Count; g++) {
 					
 					networkSession.AllGamers[g].Tag = players.GetPlayers()[g];
@@ -790,14 +790,14 @@ public class Environment:Microsoft.Xna.Framework.Game
 	}
 	
 	/// <summary>
-	/// Every joining gamer, local or remote, gets its Player as Tag. Unknown gamers are added to
-	/// players first.
+	/// Every joining gamer, local or remote, that has a Player gets it as Tag. Unknown remote
+	/// gamers are added to players first; a local gamer without one joins by its Start.
 	/// </summary>
 	static void GamerJoinedEventHandler(object sender, GamerJoinedEventArgs e) {
 		
 		if(players.ContainsPlayer(e.Gamer)) {
 			e.Gamer.Tag = players.GetPlayer(e.Gamer); 
-		}else {
+		}else if(!e.Gamer.IsLocal) {
 			players.AddPlayer(e.Gamer, false);
 			
 			e.Gamer.Tag = players.GetPlayer(e.Gamer);

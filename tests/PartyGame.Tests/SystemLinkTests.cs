@@ -93,12 +93,12 @@ public class SystemLinkTests
     }
 
     /// <summary>
-    /// With a second profile signed in (pad Two) and only pad One's player, Host Party pairs the
-    /// one player with the first gamer; the session's events are still hooked, so every gamer,
-    /// the second too, gets its player.
+    /// With a second profile signed in (pad Two), Host Party from pad One gives pad One's player
+    /// and, as for a lone player, one Android; pad Two has no player until its Start, and then
+    /// keeps it.
     /// </summary>
     [Fact]
-    public void HostingWithMoreSignedInGamersThanPlayersStillTagsEveryGamer()
+    public void HostingWithASecondProfileSignedInGivesTheLonePlayerAnAndroid()
     {
         string port = System.Environment.GetEnvironmentVariable("PARTYGAME_NET_PORT");
         string gamertags = System.Environment.GetEnvironmentVariable("PARTYGAME_GAMERTAG");
@@ -118,15 +118,20 @@ public class SystemLinkTests
 
         IEnumerable Script()
         {
+            List<Player> players = Environment.GetPlayers().GetPlayers();
             System.Environment.SetEnvironmentVariable("PARTYGAME_GAMERTAG", Gamer.SignedInGamers[0].Gamertag + ",Second");
             Guide.ShowSignIn(4, false);
             Assert.Equal(2, Gamer.SignedInGamers.Count);
             yield return GameRun.Tap(Keys.Z);
             yield return GameRun.Until(() => Environment.GetGames().GetGames().Last().gameTitle == GameTitle.PartyScreen
                 && Environment.GetNetworkSession() != null);
-            yield return TimeSpan.FromSeconds(0.5);
-            Assert.Equal(2, Environment.GetNetworkSession().AllGamers.Count);
-            Assert.All(Environment.GetNetworkSession().AllGamers, g => Assert.IsAssignableFrom<Player>(g.Tag));
+            yield return TimeSpan.FromSeconds(2.5);
+            Assert.Equal(2, players.Count);
+            Assert.Equal(PlayerIndex.One, players.Single(p => !p.IsBot).GetController().playerIndex);
+            Assert.Single(players, p => p.IsBot);
+            yield return GameRun.TapUntil(Keys.Space, () => players.Any(p => !p.IsBot && p.GetController().playerIndex == PlayerIndex.Two));
+            yield return TimeSpan.FromSeconds(6);
+            Assert.Contains(players, p => !p.IsBot && p.GetController().playerIndex == PlayerIndex.Two);
             Environment.GetGames().GoToTitleScreen();
             yield return GameRun.Until(() => Environment.GetGames().GetMostRecentGameTitle() == GameTitle.TitleScreen);
         }
